@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class DevAdController : Singleton<DevAdController> {
+	public bool showIcon { get; private set; }
+	private int iconCount = 21;
+
+	void Awake() {
+		showIcon = false;
+		UpdateData();
+	}
+
+	public void UpdateData() {
+		Debug.Log("DevAdController UpdateData");
+	}
+
+	public string GetIconName() {
+		// The +1 makes ids one-based; D2 zero-pads them, so id 7 becomes Tip-Button-07.
+		int randId = SolviVex.Utils.GetRandomInt(iconCount)+1;
+		string iconSprite = string.Format("Tip-Button-{0:D2}", randId);
+		return iconSprite;
+	}
+
+	public void DevAdClick() {
+	}
+}
