@@ -466,9 +466,9 @@ public class AdSdk : Singleton<AdSdk>
         {
             foreach (AdBase ad in adList)
             {
-                // The in-house network is found by its ToString name "own" and cast to
+                // The in-house network is found by its ToString name "own2" and cast to
                 // SelfAdWrapper.
-                if (ad.ToString() == "own")
+                if (ad.ToString() == "own2")
                 {
                     SelfAdWrapper selfAd = (SelfAdWrapper)ad;
                     selfAd.ShowInterstitial(adToPlay);
@@ -531,6 +531,8 @@ public class AdSdk : Singleton<AdSdk>
 
     public void ShowMore()
     {
+        SetUIMoreState(true);
+        Singleton<AdRewardBoard>.Instance.Show(delegate { SetUIMoreState(false); });
     }
 
     public void ShowBanner()

@@ -84,7 +84,7 @@ public class CardAnchor : CardSlot {
 		}
 		float upThreshold = 700f;
 		
-		if (Orientation.CurrentOrientation() == Orientationenum.LANDSCAPE) {
+		if (Orientation.CurrentOrientation() == Orientation.landscape) {
 			upThreshold = 1280f;
 		}
 		if (totalHeigt>upThreshold) {

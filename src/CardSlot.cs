@@ -458,7 +458,6 @@ public class CardSlot : MonoBehaviour
 			Singleton<SoundManager>.Instance.PlaySound(dropCardSound);
 
 			Move move = Move.CreateMove(this.anchorIndex, sourceSlot.anchorIndex, moveCtrl.cardList.Count);
-			Singleton<MoveHistory>.Instance.Add(move);
 
 			CardBase lastCard = GetTopCard();
 			if(lastCard != null && !lastCard.flip)
@@ -466,6 +465,7 @@ public class CardSlot : MonoBehaviour
 				FlipTopCard(true);
 				move.flip = true;
 			}
+			Singleton<MoveHistory>.Instance.Add(move);
 
 			moveCtrl.SetState(MoveCardCtrl.State.none);
 

@@ -21,5 +21,6 @@ public class DevAdController : Singleton<DevAdController> {
 	}
 
 	public void DevAdClick() {
+		Singleton<AdSdk>.Instance.ShowSelfAd(null);
 	}
 }

@@ -15,7 +15,7 @@ public class Move
 
     public bool reverse;
 
-    public static Move CreateMove(int from, int to, int count, bool flip, int score, bool reverse = false)
+    public static Move CreateMove(int from, int to, int count, bool flip = false, int score = 0, bool reverse = false)
     {
         return new Move() { from = from, to = to, count = count, flip = flip, score = score, reverse = reverse };
     }

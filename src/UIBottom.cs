@@ -137,7 +137,7 @@ public class UIBottom : UIBase
             uiHintBtn.transform.localPosition = leftContainer[1];
             uiUndoBtn.transform.localPosition = leftContainer[0];
 
-            if (Orientation.CurrentOrientation() == (int)eORIENTATION.Portrait)
+            if (Orientation.CurrentOrientation() == (int)Orientation.portrait)
                 uiDevAdGo.transform.localPosition = rightContainer[2];
         }
         else
@@ -148,7 +148,7 @@ public class UIBottom : UIBase
             uiHintBtn.transform.localPosition = rightContainer[1];
             uiUndoBtn.transform.localPosition = rightContainer[0];
 
-            if (Orientation.CurrentOrientation() == (int)eORIENTATION.Portrait)
+            if (Orientation.CurrentOrientation() == (int)Orientation.portrait)
                 uiDevAdGo.transform.localPosition = leftContainer[2];
         }
     }
@@ -436,7 +436,7 @@ public class UIBottom : UIBase
     public void ShowSelfAdDialog (SelfAdIconData iconData)
     {
         SelfAdUnit unit = null;
-        if (Orientation.CurrentOrientation() == (int)eORIENTATION.Portrait)
+        if (Orientation.CurrentOrientation() == (int)Orientation.portrait)
             unit = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, false);
         else
             unit = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, true);

@@ -297,14 +297,15 @@ public class UIGameWin : MonoBehaviour
             }
         }
             
-        // Otherwise, a new scored day in the 7-day list still counts as a reward, but confirming
-        // runs an empty callback.
+        // Otherwise, a new scored day in the 7-day list still counts as a reward: confirming
+        // plays that day's crown in the 7-day strip.
         if (!playGetCrownAni && currentStatus > lastStatus)
         {
             playGetCrownAni = true;
 
             confirmCallback = delegate
             {
+                Messenger.Broadcast("Show7DayWinCrownAniMessage", currentStatus);
             };
         }
 

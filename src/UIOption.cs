@@ -186,6 +186,7 @@ public class UIOption : UIDialog
 
 	void SetLanguage()
 	{
+		uiLanguageSprite.spriteName = Localization.language;
 	}
 
 	/// <summary>

@@ -1,0 +1,9 @@
+/// <summary>
+/// One promotion ready to show: the picture's URL (texutre) and the store URL with its referrer.
+/// </summary>
+public class SelfAdUnit
+{
+    public string assetName;
+    public string url;
+    public string texutre;
+}

@@ -1,0 +1,110 @@
+using UnityEngine;
+
+/// <summary>
+/// The NGUI root: holds the bottom bar, whose fields hold most dialogs, and the dialogs the game
+/// opens itself. Applies the saved language, orientation and hand.
+/// </summary>
+public class UIControl : MonoBehaviour
+{
+	public static UIControl uiControl;
+
+	public UIRoot uiRoot;
+	public UIBottom bottom;
+	public UIQuitWindow uiQuitWindow;
+	public UIRateBox uiRateBox;
+	public UIDaily2 uiDaily2;
+	public UIGDPRConfirmDialog uiGDPRConfirm;
+	public DeviceEvent deviceEvent;
+	public UIGiftIcon uiGiftIcon;
+
+	void Awake()
+	{
+		uiControl = this;
+		// The invite prompt opens from the win screen too, not only over the options.
+		bottom.uiOption.uiTipInvite.transform.parent = transform;
+		// Set in the scene: the gift icon opens the reward board of promoted apps.
+		uiGiftIcon.showMoreDialog = true;
+		string language = Singleton<GameSetting>.Instance.language;
+		if (!string.IsNullOrEmpty(language))
+		{
+			Localization.language = language;
+		}
+	}
+
+	void Start()
+	{
+		int orientation = Singleton<GameSetting>.Instance.orientation;
+		deviceEvent.Init(OnDeviceOrientationChange, orientation != Orientation.auto);
+		ChangeOrientation(orientation);
+		bottom.Show(true);
+	}
+
+	/// <summary>
+	/// Closes the top dialog; false when none is open.
+	/// </summary>
+	public bool OnEscapeKeyDown()
+	{
+		if (bottom.OnEscapeKeyDown())
+		{
+			return true;
+		}
+		UIDialog[] dialogs = { uiQuitWindow, uiRateBox, uiDaily2, uiGDPRConfirm, bottom.uiDailyNotice };
+		foreach (UIDialog dialog in dialogs)
+		{
+			if (dialog.IsShowing())
+			{
+				dialog.OnEscapeKeyDown();
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public void ChangeHandedLayout()
+	{
+		bottom.SetLayout();
+		GameControl.gameControl.LayoutTable();
+	}
+
+	/// <summary>
+	/// Orientation values: portrait and landscape fix the screen, auto follows the device.
+	/// </summary>
+	public void ChangeOrientation(int orientation)
+	{
+		deviceEvent.SetLocked(orientation != Orientation.auto);
+		if (orientation == Orientation.portrait)
+		{
+			Screen.orientation = ScreenOrientation.Portrait;
+		}
+		else if (orientation == Orientation.landscape)
+		{
+			Screen.orientation = ScreenOrientation.LandscapeLeft;
+		}
+		else
+		{
+			ScreenOrientation deviceOrientation = Orientation.DeviceOrientationToScreenOrientation(Input.deviceOrientation);
+			if (deviceOrientation != ScreenOrientation.Unknown)
+			{
+				Screen.orientation = deviceOrientation;
+			}
+		}
+		Relayout();
+	}
+
+	void OnDeviceOrientationChange(DeviceOrientation deviceOrientation)
+	{
+		ScreenOrientation screenOrientation = Orientation.DeviceOrientationToScreenOrientation(deviceOrientation);
+		if (screenOrientation != ScreenOrientation.Unknown && !Orientation.IsSameLayout(screenOrientation, Screen.orientation))
+		{
+			Screen.orientation = screenOrientation;
+			Relayout();
+		}
+	}
+
+	void Relayout()
+	{
+		bottom.SetLayout();
+		GameControl.gameControl.LayoutTable();
+		GameControl.gameControl.uiAutoComplete.SetLayout();
+	}
+}
