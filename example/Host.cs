@@ -108,7 +108,16 @@ public static class Host
 				Player.Press(Player.Find(arg), false);
 				break;
 			case "tap":
-				Player.Click(Need(Card(arg), arg).gameObject);
+				CardSlot tapped = Slot(arg);
+				if (tapped != null && tapped.GetTopCard() == null)
+				{
+					Player.Press(tapped.gameObject, true);
+					Player.Press(tapped.gameObject, false);
+				}
+				else
+				{
+					Player.Click(Need(tapped != null ? tapped.GetTopCard() : Card(arg), arg).gameObject);
+				}
 				break;
 			case "drag":
 				CardBase card = Need(Card(arg), arg);
