@@ -34,6 +34,7 @@ public static class Host
 		Player.RegisterScene(0, typeof(LoginScene));
 		Player.RegisterScene(1, typeof(GameControl), typeof(UIControl));
 		Player.ExtraScreen = Table;
+		Player.HideFromScreen = go => go.GetComponent<CardBase>() != null;
 		Player.LoadScene(0);
 		if (!Player.RunUntil(Dealt, 60f))
 		{

@@ -170,6 +170,8 @@ public class AdSdk : Singleton<AdSdk>
 				email = kv.Value;
 			}
 		}
+		// InitWidgets scheduled the reminders before the config had loaded: now with its timespans.
+		Singleton<AlarmReceiver>.Instance.SetNotifications();
 	}
 
     /// <summary>

@@ -69,6 +69,11 @@ public class GameControl : MonoBehaviour
 
 		MoveRule moveRule = Singleton<MoveRule>.Instance;
 		moveRule.Init();
+		// The foundation prefab's effects, one a suit.
+		foreach (CardSite site in moveRule.GetCardSites())
+		{
+			site.particleList.ForEach(effect => effect.AddComponent<ParticleSystem>());
+		}
 		slotAnchors = new List<Transform>();
 		for (int i = 0; i < moveRule.allCardSlot.Count; i++)
 		{
@@ -97,19 +102,24 @@ public class GameControl : MonoBehaviour
 			StartNewGame();
 		}
 
-		GameObject uiRoot = UIControl.uiControl.gameObject;
-		Singleton<AdSdk>.Instance.InitWidgets(uiRoot);
-		Singleton<AdSdk>.Instance.InitAds(uiRoot);
+		Singleton<AdSdk>.Instance.InitWidgets(UIControl.uiControl.gameObject);
 
 		ShowDailyBottomTip();
 		if (Singleton<DataGDPRConfirm>.Instance.GetGDPRFirstShow())
 		{
-			UIControl.uiControl.uiGDPRConfirm.Show(true, ShowDailyNotice);
+			UIControl.uiControl.uiGDPRConfirm.Show(true, OnConsent);
 		}
 		else
 		{
-			ShowDailyNotice();
+			OnConsent();
 		}
+	}
+
+	// The ad networks start once the player has answered the consent prompt, with that answer.
+	void OnConsent()
+	{
+		Singleton<AdSdk>.Instance.InitAds(UIControl.uiControl.gameObject);
+		ShowDailyNotice();
 	}
 
 	void Update()
@@ -271,6 +281,11 @@ public class GameControl : MonoBehaviour
 	void Deal(CardSolvableRound round)
 	{
 		StopAllCoroutines();
+		if (currentRound != null && !isWin && Singleton<MoveHistory>.Instance.Count() > 0)
+		{
+			// A game given up for another counts as played and lost; its zeros leave the bests alone.
+			Singleton<TotalStats>.Instance.SetGameStats(Singleton<GameSetting>.Instance.cardMode, false, 0, 0, 0);
+		}
 		currentRound = round;
 		isWin = false;
 		gameInit = true;

@@ -43,12 +43,12 @@ public class TotalStats : Singleton<TotalStats>
 	public TotalStats.Stats GetTotalStats()
 	{
 		// Combined view of both modes. Counts and cumulative score are summed, streak and best
-		// score take the larger value, and best moves takes the smaller.
+		// score take the larger value, and best moves takes the smaller one that is a record (not 0).
 		TotalStats.Stats stats = new TotalStats.Stats();
 		stats.gamePlayed = this.draw1ModelStats.gamePlayed + this.draw3ModelStats.gamePlayed;
 		stats.gameWon = this.draw1ModelStats.gameWon + this.draw3ModelStats.gameWon;
 		stats.winningStreak = ((this.draw1ModelStats.winningStreak <= this.draw3ModelStats.winningStreak) ? this.draw3ModelStats.winningStreak : this.draw1ModelStats.winningStreak);
-		stats.bestMoves = ((this.draw1ModelStats.bestMoves >= this.draw3ModelStats.bestMoves) ? this.draw3ModelStats.bestMoves : this.draw1ModelStats.bestMoves);
+		stats.bestMoves = ((this.draw3ModelStats.bestMoves != 0 && (this.draw1ModelStats.bestMoves == 0 || this.draw1ModelStats.bestMoves >= this.draw3ModelStats.bestMoves)) ? this.draw3ModelStats.bestMoves : this.draw1ModelStats.bestMoves);
 		stats.bestScore = ((this.draw1ModelStats.bestScore <= this.draw3ModelStats.bestScore) ? this.draw3ModelStats.bestScore : this.draw1ModelStats.bestScore);
 		// A best time of 0 means no record, so a mode without one is ignored. 0 and 120 give 120;
 		// 90 and 120 give 90.
@@ -222,6 +222,11 @@ public class TotalStats : Singleton<TotalStats>
 		{
 			stats.winningStreak++;
 		}
+		else
+		{
+			// A first win starts a streak of one; a loss ends it.
+			stats.winningStreak = result ? 1 : 0;
+		}
 		stats.lastGameResult = result;
 		// An empty record takes this game's value, even 0. After that, a 0 never replaces it.
 		if (stats.bestMoves == 0)
@@ -329,7 +334,8 @@ public class TotalStats : Singleton<TotalStats>
 			{
 				return "0%";
 			}
-			return (Math.Round((double)((float)this.gameWon / (float)this.gamePlayed), 4) * 100.0).ToString() + "%";
+			// G15 prints the 15 digits Unity's runtime did ("16.67", not "16.669999999999998").
+			return (Math.Round((double)((float)this.gameWon / (float)this.gamePlayed), 4) * 100.0).ToString("G15") + "%";
 		}
 
         /// <summary>

@@ -113,6 +113,19 @@ public class UICardBack : UIDialog {
 		bool rate = !(Singleton<GameSetting>.Instance.rateNotice == 0);
 		bool invite = Singleton<DataInvite>.Instance.NeedShowInviteLock ();
 
+		// As the backdrop picker: a listed design stays locked while its unlock is owed, and locked
+		// ones show no "new" badge.
+		foreach (UICardBackItem item in itemList) {
+			if (rate && IsInLockList (item.textureName)) {
+				item.SetLock (UICardBackItem.LOCK_TYPE.rate_lock);
+			} else if (invite && IsInInviteLockList (item.textureName)) {
+				item.SetLock (UICardBackItem.LOCK_TYPE.invite_lock);
+			} else {
+				item.SetLock (UICardBackItem.LOCK_TYPE.none);
+			}
+			item.SetNew (!item.Locked () && IsShowNew (item.textureName));
+		}
+
 		StartCoroutine (DoSetSelectedItem ());
 	}
 

@@ -24,6 +24,21 @@ public class UIControl : MonoBehaviour
 		bottom.uiOption.uiTipInvite.transform.parent = transform;
 		// Set in the scene: the gift icon opens the reward board of promoted apps.
 		uiGiftIcon.showMoreDialog = true;
+		// Set in the scene: the gift's picture and button, and the bar's promotion sprite, sit in the objects shown for them.
+		uiGiftIcon.uiGift.transform.parent = uiGiftIcon.uiGiftGo.transform;
+		uiGiftIcon.uiGiftBtn.transform.parent = uiGiftIcon.uiGiftGo.transform;
+		bottom.uiDevAdSprite.transform.parent = bottom.uiDevAdGo.transform;
+		// Set in the scene: the orientation toggles are one radio group.
+		foreach (UIToggle toggle in bottom.uiOption.uiOrientation)
+		{
+			toggle.group = 1;
+		}
+		// Set in the scene: the bar's button places, outermost first, the right ones mirroring the left.
+		for (int i = 0; i < bottom.leftContainer.Count; i++)
+		{
+			bottom.leftContainer[i] = new Vector3(100f * i - 300f, 0f, 0f);
+			bottom.rightContainer[i] = new Vector3(300f - 100f * i, 0f, 0f);
+		}
 		string language = Singleton<GameSetting>.Instance.language;
 		if (!string.IsNullOrEmpty(language))
 		{

@@ -83,7 +83,9 @@ public abstract class TestGame : IDisposable
 
 	public void Dispose()
 	{
+		List<System.Exception> thrown = new List<System.Exception>(Player.Exceptions);
 		Player.Start(RuntimePlatform.LinuxPlayer, Host.FindAssets(), data);
 		Directory.Delete(data, true);
+		Assert.Empty(thrown);
 	}
 }

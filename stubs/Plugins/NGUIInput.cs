@@ -82,18 +82,30 @@ public class UIButton : UIButtonColor {
 	}
 }
 
-/// <summary>A check box: a click flips it; onChange runs whenever the value changes.</summary>
+/// <summary>A check box: a click flips it; onChange runs whenever the value changes. Enabled toggles of
+/// one group (not 0) are radio buttons: turning one on turns the others off, and value cannot turn one off.</summary>
 public class UIToggle : MonoBehaviour {
+	static readonly List<UIToggle> list = new List<UIToggle>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	public int group;
 	bool mValue;
 
-	public bool value { get { return mValue; } set { Set(value); } }
+	public bool value { get { return mValue; } set { if (group == 0 || value) Set(value); } }
 
 	public void Set(bool state) {
 		if (mValue == state) return;
+		if (state && group != 0) {
+			foreach (UIToggle other in list.ToArray()) {
+				if (other != this && other.group == group) other.Set(false);
+			}
+		}
 		mValue = state;
 		EventDelegate.Execute(onChange);
 	}
+
+	void OnEnable() { list.Add(this); }
+
+	void OnDisable() { list.Remove(this); }
 
 	void OnClick() {
 		if (enabled) value = !value;

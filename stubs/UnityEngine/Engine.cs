@@ -311,7 +311,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name);
 			go.active = active;
-			go.transform.SetParent(owner.transform, false);
+			go.transform.SetParent(owner.transform);
 			return go;
 		}
 
@@ -319,21 +319,13 @@ namespace UnityEngine
 		/// references inside the cloned tree pointing at the clones.</summary>
 		internal static Object Instantiate(Object original)
 		{
-			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject;
-			if (src != null && src.prefabType != null)
+			GameObject src = (GameObject)original;
+			if (src.prefabType != null)
 			{
 				GameObject go = Build(src.prefabType, src.name + "(Clone)", false);
 				go.SetActive(true);
 				return go;
 			}
-			Component comp = original as Component;
-			if (comp != null)
-			{
-				GameObject clone = (GameObject)Instantiate(comp.gameObject);
-				return clone.components[comp.gameObject.components.IndexOf(comp)];
-			}
-			if (src == null) return original.Copy();
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = Clone(src, null, map);
 			root.name = src.name + "(Clone)";
@@ -356,7 +348,7 @@ namespace UnityEngine
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localScale = src.transform.localScale;
 			go.transform.localEulerAngles = src.transform.localEulerAngles;
-			if (parent != null) go.transform.SetParent(parent, false);
+			if (parent != null) go.transform.SetParent(parent);
 			foreach (Component c in src.components)
 			{
 				if (c is Transform) continue;

@@ -9,35 +9,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-	}
+	public class Texture : Object { }
 
+	/// <summary>A picture by name; nothing draws it here.</summary>
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
-		/// <summary>Takes the size from a PNG header; other data gives Unity's 8x8 stand-in picture.</summary>
-		public bool LoadImage(byte[] data)
-		{
-			bool png = data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
-			width = png ? data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19] : 8;
-			height = png ? data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23] : 8;
-			return png;
-		}
-
-		internal static Texture2D From(string name, byte[] data)
-		{
-			Texture2D t = new Texture2D(8, 8) { name = name };
-			t.LoadImage(data);
-			return t;
-		}
+		internal Texture2D(string name) { this.name = name; }
 	}
 
 	public class TextAsset : Object
@@ -45,7 +22,6 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
-		public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(string name, byte[] bytes) { this.name = name; this.bytes = bytes; }
 	}
 
@@ -58,26 +34,9 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-		public static Object Load(string path, Type type)
-		{
-			Object o = Asset(path);
-			if (o is GameObject && typeof(Component).IsAssignableFrom(type)) return ((GameObject)o).GetComponent(type);
-			return type.IsInstanceOfType(o) ? o : null;
-		}
-
-		/// <summary>Every asset in the folder and its subfolders.</summary>
-		public static Object[] LoadAll(string path)
-		{
-			string dir = Path.Combine(Root, path);
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
-				.Select(FromFile).Where(o => o != null).ToArray();
-		}
-
-		static Object Asset(string path)
+		/// <summary>A picture, text or sound; for a prefab, its template object (in no scene, never active), which
+		/// Instantiate builds afresh; null for an unknown name.</summary>
+		public static Object Load(string path)
 		{
 			Object o;
 			if (cache.TryGetValue(path, out o)) return o;
@@ -98,6 +57,15 @@ namespace UnityEngine
 			return cache[path] = o;
 		}
 
+		/// <summary>Every asset in the folder and its subfolders.</summary>
+		public static Object[] LoadAll(string path)
+		{
+			string dir = Path.Combine(Root, path);
+			if (!Directory.Exists(dir)) return new Object[0];
+			return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+				.Select(FromFile).Where(o => o != null).ToArray();
+		}
+
 		static Object FromFile(string file)
 		{
 			Object o;
@@ -105,7 +73,7 @@ namespace UnityEngine
 			string name = Path.GetFileNameWithoutExtension(file);
 			switch (Path.GetExtension(file).ToLowerInvariant())
 			{
-				case ".png": case ".jpg": case ".jpeg": o = Texture2D.From(name, File.ReadAllBytes(file)); break;
+				case ".png": case ".jpg": case ".jpeg": o = new Texture2D(name); break;
 				case ".txt": case ".json": case ".bytes": case ".csv": case ".xml": o = new TextAsset(name, File.ReadAllBytes(file)); break;
 				case ".wav": case ".ogg": case ".mp3": o = new AudioClip { name = name }; break;
 				default: return null;
@@ -141,8 +109,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool mute { get; set; }
-		public bool loop { get; set; }
 		public bool isPlaying { get; private set; }
 
 		public void Play()
@@ -151,8 +117,6 @@ namespace UnityEngine
 			played.Add(clip.name);
 			isPlaying = true;
 		}
-
-		public void Stop() { isPlaying = false; }
 
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
 		{
@@ -195,17 +159,15 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reads file:// URLs and plain paths at once; there is no network, so other URLs fail.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public int size { get { return bytes.Length; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { return Texture2D.From(Name, bytes); } }
+		public Texture2D texture { get { return new Texture2D(Name); } }
 		string Name { get { return error != null ? "" : Path.GetFileNameWithoutExtension(url); } }
 
 		public WWW(string url)
@@ -229,12 +191,11 @@ namespace UnityEngine
 
 		public AudioClip GetAudioClip(bool threeD = false, bool stream = false) { return error != null ? null : new AudioClip { name = Name }; }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-		public void Dispose() { }
 	}
 
 	/// <summary>The Android system and the analytics agent: every call is recorded; answers are empty
 	/// (a new object for object types, "" for strings, default values otherwise).</summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public static readonly List<(string className, string method, object[] args)> calls = new List<(string, string, object[])>();
 		readonly string className;
@@ -265,7 +226,6 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
 		public T Get<T>(string fieldName) { return Answer<T>(fieldName, null); }
 		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, null); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -33,11 +33,9 @@ namespace UnityEngine.Advertisements
 
 		public static bool isSupported { get { return Application.isMobilePlatform; } }
 		public static bool isInitialized { get; private set; }
-		public static string gameId { get; private set; }
 
 		public static void Initialize(string gameId, bool testMode = false)
 		{
-			Advertisement.gameId = gameId;
 			isInitialized = true;
 		}
 
@@ -57,7 +55,6 @@ namespace UnityEngine.Advertisements
 			shown.Clear();
 			metaData.Clear();
 			isInitialized = false;
-			gameId = null;
 		}
 	}
 }

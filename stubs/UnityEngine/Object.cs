@@ -10,9 +10,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
 	public class Object
 	{
 		string mName = "";
@@ -29,26 +26,14 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		internal Object Copy() { return (Object)MemberwiseClone(); }
 
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			Object o = Engine.Instantiate(original);
-			GameObject go = o is Component ? ((Component)o).gameObject : o as GameObject;
-			if (go != null) go.transform.SetParent(parent, false);
-			return o;
-		}
 
 		/// <summary>Destroyed at the end of the frame (or after t seconds), as in Unity.</summary>
 		public static void Destroy(Object obj, float t = 0f)
 		{
 			if (obj != null) Engine.destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
 		}
-
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -151,22 +136,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		/// <summary>Calls the method on every component of the object that has it, private ones too.</summary>
-		public void SendMessage(string methodName, object value = null)
-		{
-			foreach (Component c in components.ToArray())
-				Engine.Send(c, methodName, value == null ? new object[0] : new[] { value });
-		}
-
-		/// <summary>An active object by name, or by path "Root/child".</summary>
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject root in Engine.roots.ToArray())
-				foreach (GameObject go in Engine.Tree(root, false))
-					if (go.name == name || Engine.PathOf(go) == name) return go;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -179,11 +148,10 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
-	/// <summary>Position and scale only (no rotation is applied); rotation angles are kept as set.</summary>
-	public class Transform : Component, IEnumerable
+	/// <summary>Local values only: re-parenting keeps them, and nothing is computed in world space.</summary>
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform mParent;
@@ -192,41 +160,19 @@ namespace UnityEngine
 		public Vector3 localScale { get; set; } = Vector3.one;
 		public Vector3 localEulerAngles { get; set; }
 
-		public Transform parent { get { return mParent; } set { SetParent(value, true); } }
-		public Transform root { get { return mParent == null ? this : mParent.root; } }
+		public Transform parent { get { return mParent; } set { SetParent(value); } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-		public Vector3 lossyScale { get { return mParent == null ? localScale : Vector3.Scale(mParent.lossyScale, localScale); } }
-
-		public Vector3 position
-		{
-			get { return mParent == null ? localPosition : mParent.position + Vector3.Scale(mParent.lossyScale, localPosition); }
-			set { localPosition = mParent == null ? value : Divide(value - mParent.position, mParent.lossyScale); }
-		}
-
-		static Vector3 Divide(Vector3 a, Vector3 b)
-		{
-			return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
-		}
-
-		/// <summary>Re-parents; with worldPositionStays the world position and scale are kept, as Unity does.</summary>
-		public void SetParent(Transform p, bool worldPositionStays = true)
+		public void SetParent(Transform p)
 		{
 			if (p == mParent) return;
-			Vector3 pos = position, scale = lossyScale;
 			bool was = gameObject.activeInHierarchy;
 			if (mParent != null) mParent.children.Remove(this);
 			else Engine.roots.Remove(gameObject);
 			mParent = p;
 			if (p != null) p.children.Add(this);
 			else if (!gameObject.template) Engine.roots.Add(gameObject);
-			if (worldPositionStays)
-			{
-				localScale = p == null ? scale : Divide(scale, p.lossyScale);
-				position = pos;
-			}
 			Engine.HierarchyChanged(gameObject, was);
 		}
 
@@ -263,8 +209,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return mEnabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -287,12 +231,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null) Engine.Finish(routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.coroutines.ToArray())
-				if (c.owner == this && c.stack.Contains(routine)) Engine.Finish(c);
 		}
 
 		public void StopAllCoroutines()
@@ -324,6 +262,4 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

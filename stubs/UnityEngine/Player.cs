@@ -17,10 +17,10 @@ namespace UnityEngine
 		public static int Seed = 1;
 		/// <summary>Appended to Screen(), e.g. the cards of each slot.</summary>
 		public static Func<string> ExtraScreen;
+		/// <summary>Objects Screen() leaves out with their children, e.g. the cards ExtraScreen lists.</summary>
+		public static Func<GameObject, bool> HideFromScreen;
 		/// <summary>Exceptions thrown out of the game's callbacks and coroutines (logged, and the player carries on, as Unity's does).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested { get; internal set; }
 
 		internal static int pendingScene = -1;
 		static readonly Dictionary<int, Type[]> scenes = new Dictionary<int, Type[]>();
@@ -40,7 +40,6 @@ namespace UnityEngine
 			Debug.Close();
 			scenes.Clear();
 			pendingScene = -1;
-			QuitRequested = false;
 			Exceptions.Clear();
 			Time.frames = 0;
 			Application.openedURLs.Clear();
@@ -53,7 +52,7 @@ namespace UnityEngine
 			Input.deviceOrientation = DeviceOrientation.Portrait;
 			UnityEngine.Screen.Reset();
 			AudioListener.volume = 1f;
-			Random.InitState(Seed);
+			Random.rng = new System.Random(Seed);
 			Application.platform = platform;
 			Application.dataPath = Path.GetFullPath(assetsFolder);
 			Application.persistentDataPath = Path.GetFullPath(dataFolder);
@@ -198,11 +197,18 @@ namespace UnityEngine
 		{
 			foreach (Transform t in level.ToArray())
 			{
-				if (t.name != names[i]) continue;
+				if (t.name != names[i] && Label(t, level) != names[i]) continue;
 				GameObject found = i == names.Length - 1 ? t.gameObject : Find(t.children, names, i + 1);
 				if (found != null) return found;
 			}
 			return null;
+		}
+
+		/// <summary>The name, with "#k" for the k-th later sibling of the same name ("Date(Clone)#12").</summary>
+		static string Label(Transform t, IEnumerable<Transform> level)
+		{
+			int k = level.TakeWhile(s => s != t).Count(s => s.name == t.name);
+			return k == 0 ? t.name : t.name + "#" + k;
 		}
 
 		/// <summary>What is on screen: each active object that shows something, by path, with its texts ("..."),
@@ -211,28 +217,34 @@ namespace UnityEngine
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (GameObject root in Engine.roots.ToArray()) Dump(root, root.name, sb);
+			sb.AppendLine("screen " + UnityEngine.Screen.orientation);
 			if (ExtraScreen != null) sb.Append(ExtraScreen());
 			return sb.ToString();
 		}
 
 		static void Dump(GameObject go, string path, StringBuilder sb)
 		{
-			if (!go.activeInHierarchy) return;
+			if (!go.activeInHierarchy || (HideFromScreen != null && HideFromScreen(go))) return;
 			List<string> shown = new List<string>();
 			foreach (Component c in go.components)
 			{
 				bool enabled = !(c is Behaviour) || ((Behaviour)c).enabled;
 				string type = c.GetType().Name;
-				object text = Member(c, "text"), sprite = Member(c, "spriteName");
+				object text = Member(c, "text"), sprite = Member(c, "spriteName"), texture = Member(c, "mainTexture");
 				if (enabled && text is string && (string)text != "") shown.Add("\"" + text + "\"");
 				if (enabled && sprite is string && (string)sprite != "") shown.Add("sprite:" + sprite);
+				if (enabled && texture is Object && (Object)texture) shown.Add("texture:" + ((Object)texture).name);
 				if (type.Contains("Button")) shown.Add(enabled ? "[button]" : "[button, disabled]");
 				else if (type.Contains("Toggle")) shown.Add(Equals(Member(c, "value"), true) ? "[toggle on]" : "[toggle off]");
 				else if (enabled && Engine.Has(c, "OnClick")) shown.Add("[clickable]");
+				MethodInfo isShowing = c.GetType().GetMethod("IsShowing", Type.EmptyTypes);
+				if (isShowing != null ? Equals(isShowing.Invoke(c, null), true) : c.GetType().GetMethods().Any(m => m.Name == "Show")) shown.Add("[panel]");
 			}
+			// A bare leaf object stands for a picture the scene would show (a crown, a tip dot).
+			if (go.components.Count == 1 && go.transform.childCount == 0) shown.Add("[shown]");
 			if (shown.Count > 0) sb.AppendLine(path + "  " + string.Join(" ", shown));
 			foreach (Transform child in go.transform.children.ToArray())
-				Dump(child.gameObject, path + "/" + child.name, sb);
+				Dump(child.gameObject, path + "/" + Label(child, go.transform.children), sb);
 		}
 
 		static object Member(object o, string name)

@@ -24,9 +24,7 @@ namespace UnityEngine
 		internal static double now { get { return frames * Step; } }
 
 		public static float deltaTime { get { return (float)Step; } }
-		public static float unscaledDeltaTime { get { return (float)Step; } }
 		public static float time { get { return (float)now; } }
-		public static float unscaledTime { get { return (float)now; } }
 		public static float realtimeSinceStartup { get { return (float)now; } }
 		public static int frameCount { get { return frames; } }
 	}
@@ -38,7 +36,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
 		/// <summary>The assets folder.</summary>
 		public static string dataPath { get; internal set; } = "Assets";
 		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
@@ -56,8 +53,6 @@ namespace UnityEngine
 
 		/// <summary>The scene loads at the end of the frame.</summary>
 		public static void LoadLevel(int index) { Player.pendingScene = index; }
-
-		public static void Quit() { Player.QuitRequested = true; }
 	}
 
 	public static class Screen
@@ -96,8 +91,6 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in device"; } }
-		public static string deviceName { get { return "stand-in"; } }
-		public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000001"; } }
 		public static string operatingSystem { get { return Application.platform == RuntimePlatform.Android ? "Android OS 10 / API-29" : Environment.OSVersion.ToString(); } }
 	}
 
@@ -124,10 +117,9 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
-		public static void LogException(Exception exception) { Write("Exception: " + exception); }
+		internal static void LogException(Exception exception) { Write("Exception: " + exception); }
 		public static void Assert(bool condition) { Assert(condition, null); }
 
 		public static void Assert(bool condition, object message)
@@ -151,7 +143,7 @@ namespace UnityEngine
 				prefs = new Dictionary<string, object>();
 				if (!File.Exists(FilePath)) return prefs;
 				foreach (JProperty p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
-					prefs[p.Name] = p.Value.Type == JTokenType.Integer ? p.Value.Value<int>() : p.Value.Type == JTokenType.Float ? p.Value.Value<float>() : (object)p.Value.Value<string>();
+					prefs[p.Name] = p.Value.Type == JTokenType.Integer ? p.Value.Value<int>() : (object)p.Value.Value<string>();
 				return prefs;
 			}
 		}
@@ -171,23 +163,10 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Prefs.Remove(key)) Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Prefs.Clear();
-			Save();
-		}
 
 		public static void Save()
 		{
