@@ -238,7 +238,7 @@ namespace UnityEngine
 				else if (type.Contains("Toggle")) shown.Add(Equals(Member(c, "value"), true) ? "[toggle on]" : "[toggle off]");
 				else if (enabled && Engine.Has(c, "OnClick")) shown.Add("[clickable]");
 				MethodInfo isShowing = c.GetType().GetMethod("IsShowing", Type.EmptyTypes);
-				if (isShowing != null ? Equals(isShowing.Invoke(c, null), true) : c.GetType().GetMethods().Any(m => m.Name == "Show")) shown.Add("[panel]");
+				if (isShowing != null && Equals(isShowing.Invoke(c, null), true)) shown.Add("[panel]");
 			}
 			// A bare leaf object stands for a picture the scene would show (a crown, a tip dot).
 			if (go.components.Count == 1 && go.transform.childCount == 0) shown.Add("[shown]");
