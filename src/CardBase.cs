@@ -31,7 +31,6 @@ public class CardBase : MonoBehaviour
 	public bool clickable;
 	public State state;
 	public float height = 140f;
-	public int depth;
 
 	private CardSlot slot;
 	private Vector3 target;
@@ -110,7 +109,6 @@ public class CardBase : MonoBehaviour
 
 	public void SetDepth(int depth)
 	{
-		this.depth = depth;
 		uiSprite.depth = depth;
 	}
 
