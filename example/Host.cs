@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
+using AndroidAudioBypass;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 /// <summary>
 /// Unity's part for the game: the build's two scenes, the folders, frames, and typed commands
@@ -11,6 +14,9 @@ using UnityEngine;
 /// </summary>
 public static class Host
 {
+	static int sounds, bypassSounds, calls, ads, urls;
+	static List<NotificationUtil.Notification> notifications = new List<NotificationUtil.Notification>();
+
 	public static string FindAssets()
 	{
 		for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
@@ -31,6 +37,8 @@ public static class Host
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		PluginState.Reset();
 		Player.Start(platform, FindAssets(), dataFolder);
+		sounds = bypassSounds = calls = ads = urls = 0;
+		notifications.Clear();
 		Player.RegisterScene(0, typeof(LoginScene));
 		Player.RegisterScene(1, typeof(GameControl), typeof(UIControl));
 		Player.ExtraScreen = Table;
@@ -71,6 +79,10 @@ public static class Host
 		}
 		Stats stats = Singleton<Stats>.Instance;
 		sb.AppendLine("score " + stats.score + "  moves " + stats.moves + "  time " + stats.time);
+		List<CardBase> cards = Singleton<MoveRule>.Instance.allCardSlot.SelectMany(slot => slot.cardStack).ToList();
+		IEnumerable<string> backs = cards.Where(c => !c.flip).Select(c => c.uiSprite.spriteName).Distinct();
+		IEnumerable<string> fronts = cards.Where(c => c.flip).Select(c => c.uiSprite.spriteName.Replace("-" + c.name, "")).Distinct();
+		sb.AppendLine("cards: back " + string.Join("/", backs) + ", front " + string.Join("/", fronts));
 		foreach (CardSlot slot in Singleton<MoveRule>.Instance.allCardSlot)
 		{
 			if (slot is CardDeck)
@@ -86,6 +98,50 @@ public static class Host
 			sb.AppendLine();
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>
+	/// What the device did since the last call, a line each, from the stand-ins' records: sounds,
+	/// Android calls, Unity Ads shown, notifications scheduled or cancelled, URLs opened.
+	/// </summary>
+	public static string Device()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (string clip in Since(AudioSource.played, ref sounds).Concat(Since(BypassAudioSource.played, ref bypassSounds)))
+		{
+			sb.AppendLine("sound " + clip);
+		}
+		foreach ((string className, string method, object[] args) call in Since(AndroidJavaObject.calls, ref calls))
+		{
+			sb.AppendLine("android " + call.className + "." + call.method + "(" + string.Join(", ", call.args.Select(a => a is string ? "\"" + a + "\"" : a)) + ")");
+		}
+		MetaData gdpr = Advertisement.metaData.LastOrDefault(m => m.category == "gdpr");
+		foreach (string placement in Since(Advertisement.shown, ref ads))
+		{
+			sb.AppendLine("ad unity " + placement + " " + Advertisement.result + ", gdpr consent " + (gdpr == null ? "unset" : gdpr.values["consent"]));
+		}
+		List<NotificationUtil.Notification> now = NotificationUtil.Instance.scheduled;
+		foreach (NotificationUtil.Notification n in notifications.Where(n => !now.Exists(m => m.id == n.id)))
+		{
+			sb.AppendLine("notification " + n.id + " cancelled");
+		}
+		foreach (NotificationUtil.Notification n in now.Except(notifications))
+		{
+			sb.AppendLine("notification " + n.id + " in " + Math.Round((n.due - DateTime.Now).TotalHours, 1) + " h: \"" + n.title + "\" \"" + n.text + "\"");
+		}
+		notifications = new List<NotificationUtil.Notification>(now);
+		foreach (string url in Since(Application.openedURLs, ref urls))
+		{
+			sb.AppendLine("url " + url);
+		}
+		return sb.ToString();
+	}
+
+	static List<T> Since<T>(List<T> records, ref int seen)
+	{
+		List<T> recent = records.Skip(seen).ToList();
+		seen = records.Count;
+		return recent;
 	}
 
 	/// <summary>

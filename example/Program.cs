@@ -28,6 +28,7 @@ public static class Program
 		Directory.CreateDirectory(data);
 		Host.Boot(platform, data);
 		Console.WriteLine(Player.Screen());
+		Console.Write(Host.Device());
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -36,6 +37,7 @@ public static class Program
 			{
 				if (!Host.Execute(line))
 				{
+					Console.Write(Host.Device());
 					return 0;
 				}
 			}
@@ -45,8 +47,10 @@ public static class Program
 				continue;
 			}
 			Console.WriteLine(Player.Screen());
+			Console.Write(Host.Device());
 		}
 		Player.Pause(true);
+		Console.Write(Host.Device());
 		return 0;
 	}
 }

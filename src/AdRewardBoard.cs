@@ -48,6 +48,11 @@ public class AdRewardBoard : Singleton<AdRewardBoard>
         board.SetActive(true);
     }
 
+    public bool IsShowing()
+    {
+        return inited && board.activeSelf;
+    }
+
     public void Hide()
     {
         board.SetActive(false);

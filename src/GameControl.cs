@@ -96,13 +96,13 @@ public class GameControl : MonoBehaviour
 			}
 		}
 		ChangeBackdrop();
+		// The analytics agent starts before the first round is reported.
+		Singleton<AdSdk>.Instance.InitWidgets(UIControl.uiControl.gameObject);
 
 		if (!ResumeGame())
 		{
 			StartNewGame();
 		}
-
-		Singleton<AdSdk>.Instance.InitWidgets(UIControl.uiControl.gameObject);
 
 		ShowDailyBottomTip();
 		if (Singleton<DataGDPRConfirm>.Instance.GetGDPRFirstShow())
@@ -134,11 +134,7 @@ public class GameControl : MonoBehaviour
 
 	void OnEscapeKeyDown()
 	{
-		if (uiGameWin.IsShowing())
-		{
-			uiGameWin.OnEscapeKeyDown();
-		}
-		else if (!UIControl.uiControl.OnEscapeKeyDown())
+		if (!UIControl.uiControl.OnEscapeKeyDown())
 		{
 			PromptQuitGame();
 		}
@@ -149,12 +145,12 @@ public class GameControl : MonoBehaviour
 		Stats stats = Singleton<Stats>.Instance;
 		if (paused)
 		{
-			SaveGame();
 			clockWasRunning = !stats.pause;
 			if (clockWasRunning)
 			{
 				stats.Pause();
 			}
+			SaveGame();
 			Singleton<AdSdk>.Instance.OnPause();
 			SetReminders();
 		}
@@ -171,6 +167,10 @@ public class GameControl : MonoBehaviour
 
 	void OnApplicationQuit()
 	{
+		if (!Singleton<Stats>.Instance.pause)
+		{
+			Singleton<Stats>.Instance.Pause();
+		}
 		SaveGame();
 	}
 
@@ -281,11 +281,14 @@ public class GameControl : MonoBehaviour
 	void Deal(CardSolvableRound round)
 	{
 		StopAllCoroutines();
+		dealCardsAni.StopAllCoroutines();
 		if (currentRound != null && !isWin && Singleton<MoveHistory>.Instance.Count() > 0)
 		{
 			// A game given up for another counts as played and lost; its zeros leave the bests alone.
 			Singleton<TotalStats>.Instance.SetGameStats(Singleton<GameSetting>.Instance.cardMode, false, 0, 0, 0);
+			Singleton<AdSdk>.Instance.UmengFailLevel(currentRound.roundId);
 		}
+		Singleton<AdSdk>.Instance.UmengStartLevel(round.roundId);
 		currentRound = round;
 		isWin = false;
 		gameInit = true;
@@ -342,6 +345,7 @@ public class GameControl : MonoBehaviour
 			return false;
 		}
 		isWin = true;
+		Singleton<AdSdk>.Instance.UmengFinishLevel(currentRound.roundId);
 		uiAutoComplete.Show(false, null);
 		StartCoroutine(ShowWin());
 		return true;

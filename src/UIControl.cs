@@ -55,15 +55,12 @@ public class UIControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Closes the top dialog; false when none is open.
+	/// Closes the top dialog: the dialogs over the others first, then the win screen, then the bar's
+	/// panels; false when none is open.
 	/// </summary>
 	public bool OnEscapeKeyDown()
 	{
-		if (bottom.OnEscapeKeyDown())
-		{
-			return true;
-		}
-		UIDialog[] dialogs = { uiQuitWindow, uiRateBox, uiDaily2, uiGDPRConfirm, bottom.uiDailyNotice };
+		UIDialog[] dialogs = { uiQuitWindow, uiRateBox, uiDaily2, uiGDPRConfirm, bottom.uiDailyNotice, bottom.uiOption.uiTipInvite };
 		foreach (UIDialog dialog in dialogs)
 		{
 			if (dialog.IsShowing())
@@ -72,7 +69,17 @@ public class UIControl : MonoBehaviour
 				return true;
 			}
 		}
-		return false;
+		if (Singleton<AdRewardBoard>.Instance.IsShowing())
+		{
+			Singleton<AdRewardBoard>.Instance.Hide();
+			return true;
+		}
+		if (GameControl.gameControl.uiGameWin.IsShowing())
+		{
+			GameControl.gameControl.uiGameWin.OnEscapeKeyDown();
+			return true;
+		}
+		return bottom.OnEscapeKeyDown();
 	}
 
 	public void ChangeHandedLayout()

@@ -201,7 +201,9 @@ public class UIGameWin : MonoBehaviour
 
         bool isTopScore = false;
 
-        // Values are read after Pause and SetWin, so they are the ones those calls leave.
+        // The time text is read while the clock runs; the other values after Pause and SetWin, so
+        // they are the ones those calls leave.
+        string time = stats.time;
         stats.Pause();
         stats.SetWin();
         int score = stats.score;
@@ -223,7 +225,7 @@ public class UIGameWin : MonoBehaviour
         int daysInMonth = DateTime.DaysInMonth(gameDate.Year, gameDate.Month);
 
         uiScore.text = score.ToString();
-        uiTime.text = Singleton<Stats>.Instance.time;
+        uiTime.text = time;
         uiMoves.text = moves.ToString();
 
         // Both counters start at -1. For example, 3 days with a score gives 2. If the count rises

@@ -152,6 +152,10 @@ public class AdsTests : TestGame, IDisposable
 		Assert.Equal("market://details?id=com.example.freecell", Application.openedURLs.Last());
 		Do("click AdRewardBoard/Board/Close");
 		Assert.False(board.activeSelf);
+		// Back closes the board and asks nothing.
+		Do("click UIControl/uiGiftIcon/uiGiftGo/uiGiftBtn", "back");
+		Assert.False(board.activeSelf);
+		Assert.False(Bottom.uiAdQuitDialog.IsShowing() || UIControl.uiControl.uiQuitWindow.IsShowing());
 	}
 
 	[Fact]
@@ -170,15 +174,18 @@ public class AdsTests : TestGame, IDisposable
 	public void AnalyticsReachTheAgentOnAndroidOnly()
 	{
 		BootAds();
+		string first = Game.currentRound.roundId;
+		Do("tap CardDeck");
 		NewGame();
-		Singleton<AdSdk>.Instance.UmengStartLevel("d1");
 		Singleton<AdSdk>.Instance.ShowRewardedVideo();
 		Assert.Single(Events("game_start_normal"));
 		Assert.Single(Events("ad_rewardvideo_open"));
-		Assert.Contains(AndroidJavaObject.calls, c => c.className == "com.umeng.analytics.game.UMGameAgent" && c.method == "startLevel" && (string)c.args[0] == "d1");
+		// Each round's start, and the round given up for another.
+		string[] levels = AndroidJavaObject.calls.Where(c => c.className == "com.umeng.analytics.game.UMGameAgent" && c.method.EndsWith("Level")).Select(c => c.method + " " + c.args[0]).ToArray();
+		Assert.Equal(new[] { "startLevel " + first, "failLevel " + first, "startLevel " + Game.currentRound.roundId }, levels);
 		Boot(RuntimePlatform.LinuxPlayer);
+		Do("tap CardDeck");
 		NewGame();
-		Singleton<AdSdk>.Instance.UmengStartLevel("d1");
 		Assert.Empty(AndroidJavaObject.calls);
 	}
 

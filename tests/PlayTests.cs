@@ -29,6 +29,15 @@ public class PlayTests : TestGame
 		Assert.Equal(24, Host.Slot("CardDeck").Count());
 		Assert.Equal(28, Sum("CardAnchor"));
 		Assert.False(Player.Find(Bottom + "uiGameTipBox").activeSelf);
+
+		// A new deal while one is running stops it.
+		for (int i = 0; i < 40; i++)
+		{
+			Player.Click(Player.Find(Bottom + (i % 20 == 0 ? "uiGameBtn" : "uiGameTipBox/uiNewGameBtn")));
+			Player.Frame();
+		}
+		Do("wait 2");
+		Assert.Equal(24, Host.Slot("CardDeck").Count());
 	}
 
 	[Fact]
@@ -123,8 +132,12 @@ public class PlayTests : TestGame
 	public void WinningOpensTheWinScreenSavesTheStatsAndForgetsTheGame()
 	{
 		BootOn(Sites(12, 13, 13, 13).Concat(new[] { "CardAnchor_7 hearts-13" }).ToArray());
+		Thread.Sleep(1100);
 		Do("tap hearts-13", "wait 1");
 		UIGameWin win = Game.uiGameWin;
+		Assert.Equal(SolviVex.Utils.FormatTime(Singleton<Stats>.Instance.timeElapse), win.uiTime.text);
+		Assert.NotEqual("00:00", win.uiTime.text);
+		Assert.Contains(AndroidJavaObject.calls, c => c.method == "finishLevel" && (string)c.args[0] == Game.currentRound.roundId);
 		Assert.True(Game.isWin);
 		Assert.True(win.IsShowing());
 		Assert.Equal(Singleton<Stats>.Instance.score.ToString(), win.uiScore.text);
@@ -210,7 +223,11 @@ public class PlayTests : TestGame
 	public void LeavingMidGameSavesItAndTheNextStartGoesOn()
 	{
 		BootOn("CardDeck #hearts-5", "CardAnchor_7 #clubs-5 hearts-8", "CardAnchor_8 spades-9");
-		Do("tap hearts-8", "pause");
+		Do("tap hearts-8");
+		// The clock is saved with the time it has run.
+		Thread.Sleep(1100);
+		Do("pause");
+		Assert.DoesNotContain("\"timeElapse\":0", PlayerPrefs.GetString("Stats"));
 		Boot();
 		Assert.Equal("spades-9 hearts-8", Cards("CardAnchor_8"));
 		Assert.Equal("clubs-5", Cards("CardAnchor_7"));
@@ -221,18 +238,28 @@ public class PlayTests : TestGame
 	}
 
 	[Fact]
-	public void BackKeyConfirmsTheWinScreenElseClosesAPanelElseAsksToQuit()
+	public void BackKeyClosesTheTopDialogThenTheWinScreenThenAPanelElseAsksToQuit()
 	{
 		Boot(RuntimePlatform.LinuxPlayer);
 		Do("click UIControl/uiGDPRConfirm/mAgreeBtn", "click " + Bottom + "uiDailyNotice/uiLaterBtn");
-		Do("click " + Bottom + "uiOptionBtn", "back");
+		Do("click " + Bottom + "uiOptionBtn", "click " + Bottom + "uiOption/uiInviteBtn", "back");
+		Assert.False(UIControl.uiControl.bottom.uiOption.uiTipInvite.IsShowing());
+		Assert.True(Player.Find(Bottom + "uiOption").activeSelf);
+		Do("back");
 		Assert.False(Player.Find(Bottom + "uiOption").activeSelf);
+		Do("click " + Bottom + "uiGameBtn", "click " + Bottom + "uiGameTipBox/uiStatsBtn", "click " + Bottom + "uiStatistics/uiResetBtn", "back");
+		Assert.False(UIControl.uiControl.uiQuitWindow.IsShowing());
+		Assert.True(Player.Find(Bottom + "uiStatistics").activeSelf);
+		Do("back");
 		Do("back");
 		Assert.True(UIControl.uiControl.uiQuitWindow.IsShowing());
 		Do("back");
 		Assert.False(UIControl.uiControl.uiQuitWindow.IsShowing());
 
 		Game.uiGameWin.Show(true);
+		UIControl.uiControl.uiRateBox.Show(true, null);
+		Do("back");
+		Assert.True(Game.uiGameWin.IsShowing());
 		Do("back");
 		Assert.False(Game.uiGameWin.IsShowing());
 	}

@@ -226,6 +226,7 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
 		public T Get<T>(string fieldName) { return Answer<T>(fieldName, null); }
 		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, null); }
+		public override string ToString() { return className; }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
