@@ -24,11 +24,9 @@ public abstract class AdBase
     protected string idVideo = string.Empty;
     protected bool gdprAgreeState;
     protected Callback<AdBase, AdEvent> eventCallback;
-    protected GameObject parentGo;
 
     public virtual void Init(GameObject go, AdConfig conf, bool gdprState, Callback<AdBase, AdEvent> callback)
     {
-        parentGo = go;
         gdprAgreeState = gdprState;
         eventCallback = callback;
         foreach (KeyValuePair<string, string> opt in conf.ParserParams(conf.GetValue(ToString())))
@@ -76,7 +74,6 @@ public abstract class AdBase
 
     public virtual void ChangeParent(GameObject go)
     {
-        parentGo = go;
     }
 
     public virtual bool IsInterstitalLoaded() { return false; }

@@ -8,7 +8,6 @@ public class RateController : Singleton<RateController>
 {
     public bool rated
     {
-        get { return PlayerPrefs.GetInt("rated", 0) == 1; }
-        set { PlayerPrefs.SetInt("rated", value ? 1 : 0); PlayerPrefs.Save(); }
+        get { return Singleton<GameSetting>.Instance.rateNotice == 0; }
     }
 }

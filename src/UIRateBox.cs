@@ -39,7 +39,6 @@ public class UIRateBox : UIDialog
 		}
 		Singleton<GameSetting>.Instance.rateNotice = 0;
 		Singleton<GameSetting>.Instance.Save();
-		Singleton<RateController>.Instance.rated = true;
 		Messenger.Broadcast(MessageDefine.ShowFinishRateMessage);
 	}
 }

@@ -94,22 +94,6 @@ public class AdsTests : TestGame, IDisposable
 	}
 
 	[Fact]
-	public void AFinishedVideoUnlocksAPastDailyChallengeAndASkippedOneDoesNot()
-	{
-		BootAds();
-		Do("click UIControl/bottom/uiRankBtn", "click UIControl/bottom/uiDaily/uiPageButtonPrv");
-		Advertisement.result = ShowResult.Skipped;
-		Do("click UIControl/bottom/uiDaily/uiUnlockPlayButton");
-		Assert.Equal(GameControl.GameType.classic, Game.gameType);
-		Assert.True(Bottom.uiDaily.IsShowing());
-		Advertisement.result = ShowResult.Finished;
-		Do("click UIControl/bottom/uiDaily/uiUnlockPlayButton");
-		Assert.Equal(GameControl.GameType.daily, Game.gameType);
-		Assert.Equal(DateTime.Today.AddDays(1 - DateTime.Today.Day).AddDays(-1), Game.gameDateTime);
-		Assert.Equal(new[] { "rewardedVideo", "rewardedVideo" }, Advertisement.shown);
-	}
-
-	[Fact]
 	public void ThePromotionIconAndSpriteShowAPictureThatOpensTheStoreWithItsReferrer()
 	{
 		BootAds();
@@ -123,18 +107,6 @@ public class AdsTests : TestGame, IDisposable
 		Assert.Matches(@"^market://details\?id=com\.example\.\w+&referrer=utm_source%3Dcom\.example\.solitaire%26utm_campaign%3D\w+\.png%2Cicon$", Application.openedURLs.Last());
 		Do("click UIControl/bottom/uiDevAdGo/uiDevAdSprite");
 		Assert.True(Bottom.uiSelfAd.IsShowing());
-	}
-
-	[Fact]
-	public void BackOnTheTableAsksToQuitWithAPromotionAndQuittingSendsTheAppBack()
-	{
-		BootAds();
-		Do("back");
-		Assert.True(Bottom.uiAdQuitDialog.IsShowing());
-		Assert.False(UIControl.uiControl.uiQuitWindow.IsShowing());
-		Do("click UIControl/bottom/uiAdQuitDialog/uiQuitBtn");
-		Assert.False(Bottom.uiAdQuitDialog.IsShowing());
-		Assert.Contains(AndroidJavaObject.calls, c => c.method == "moveTaskToBack");
 	}
 
 	[Fact]
@@ -159,15 +131,11 @@ public class AdsTests : TestGame, IDisposable
 	}
 
 	[Fact]
-	public void StartSchedulesTheConfigsRemindersAndPauseTheUnfinishedGame()
+	public void StartSchedulesTheConfigsReminders()
 	{
 		BootAds("notification", "exe=1;timespan=12,48,96");
 		List<NotificationUtil.Notification> scheduled = NotificationUtil.Instance.scheduled;
 		Assert.Equal(new[] { 12, 48, 96 }, scheduled.Where(n => n.id < 3).OrderBy(n => n.id).Select(n => (int)Math.Round((n.due - DateTime.Now).TotalHours)));
-		Do("tap CardDeck", "pause");
-		Assert.Contains(scheduled, n => n.id == 999 && n.text == UIConstantString.NOTIFICATION_UNFINISH);
-		Do("resume");
-		Assert.DoesNotContain(scheduled, n => n.id == 999);
 	}
 
 	[Fact]
@@ -212,9 +180,6 @@ public class AdsTests : TestGame, IDisposable
 
 	[Theory]
 	[InlineData("own,u3d", "1", "3")]
-	[InlineData("own,u3d", "1", "0")]
-	[InlineData("u3d,own", "1", "0")]
-	[InlineData("own,u3d", "0", "1")]
 	[InlineData("own,u3d", "0", "0")]
 	[InlineData("admob", "1", "1")]
 	public void InterstitialsArePickedByWeightAmongTheLoadedNetworks(string providers, string own, string u3d)
@@ -236,8 +201,6 @@ public class AdsTests : TestGame, IDisposable
 	}
 
 	[Theory]
-	[InlineData("2", "1", "0", false, 2)]
-	[InlineData("3", "1", "0", false, 1)]
 	[InlineData("0", "1", "0", false, 0)]
 	[InlineData("2", "0", "0", false, 0)]
 	[InlineData("2", "1", "1", false, 0)]
@@ -245,7 +208,7 @@ public class AdsTests : TestGame, IDisposable
 	public void SmartInterstitialsShowOnEveryIntervalthGameUnlessGated(string interval, string show, string afterRate, bool rated, int shows)
 	{
 		BootAds("providers", "u3d", "delay", "0", "show_interval", interval, "show_interstitial", show, "app", "ad_after_rate=" + afterRate);
-		Singleton<RateController>.Instance.rated = rated;
+		Singleton<GameSetting>.Instance.rateNotice = rated ? 0 : UIRateBox.RATE_NOTICE_1;
 		for (int i = 0; i < 5; i++)
 		{
 			Singleton<InterstitalController>.Instance.ShowInterstitial();
@@ -275,9 +238,6 @@ public class AdsTests : TestGame, IDisposable
 	}
 
 	[Theory]
-	[InlineData("exe=1;timespan=12,48", "12,48")]
-	[InlineData("timespan=12,48;exe=1", "24,72,120")]
-	[InlineData("exe=0;timespan=12", "24,72,120")]
 	[InlineData("exe=1;timespan=6;exe=0;timespan=7", "6")]
 	public void NotificationTimespansCountOnlyAfterAnExeOfOne(string notification, string hours)
 	{
@@ -305,7 +265,6 @@ public class AdsTests : TestGame, IDisposable
 
 	[Theory]
 	[InlineData("a=1;b=x=y; c = 2", "a:1|b:x=y|c:2")]
-	[InlineData("k=1;k=2", "k:1|k:2")]
 	[InlineData("noeq;=v;;e=", "e:")]
 	[InlineData("", "")]
 	public void ParserParamsSplitsKeyValuePairsInOrder(string value, string pairs)

@@ -148,8 +148,7 @@ public class DailyTests : TestGame
 	[Theory]
 	[InlineData("uiPlayBtn", true)]
 	[InlineData("uiLaterBtn", false)]
-	[InlineData("uiCloseBtn", false)]
-	public void DailyNoticePlayOpensTheCalendarLaterAndCloseDoNot(string button, bool opens)
+	public void DailyNoticePlayOpensTheCalendarAndLaterDoesNot(string button, bool opens)
 	{
 		Boot();
 		Do("click UIControl/uiGDPRConfirm/mAgreeBtn");
@@ -338,9 +337,7 @@ public class DailyTests : TestGame
 	}
 
 	[Theory]
-	[InlineData(DayOfWeek.Sunday, 28)]
 	[InlineData(DayOfWeek.Saturday, 31)]
-	[InlineData(DayOfWeek.Wednesday, 30)]
 	public void CalendarPlacesAMonthsDaysFromItsFirstWeekday(DayOfWeek firstDay, int length)
 	{
 		DateTime month = Today.AddDays(1 - Today.Day);

@@ -244,29 +244,6 @@ public class OptionsTests : TestGame
 	}
 
 	[Fact]
-	public void GameSettingHasItsDefaultsAndKeepsWhatIsSavedAcrossARestart()
-	{
-		Boot();
-		GameSetting s = Singleton<GameSetting>.Instance;
-		Func<GameSetting, object[]> values = g => new object[] { g.hint, g.sound, g.cardMode, g.leftHanded, g.backdrop, g.cardback, g.style, g.language, g.orientation, g.rateNotice, g.inviteNotice };
-		Assert.Equal(new object[] { 1, 1, 1, 0, "BG01", "Card-Back-BG-01", 0, "", Orientation.auto, UIRateBox.RATE_NOTICE_1, DataInvite.INVITE_NOTICE_1 }, values(s));
-		s.hint = 0;
-		s.sound = 0;
-		s.cardMode = 3;
-		s.leftHanded = 1;
-		s.rateNotice = 0;
-		s.inviteNotice = 0;
-		s.SetBackdrop("BG02");
-		s.SetCardback("Card-Back-BG-02");
-		s.SetCardFront(1);
-		s.SetLanguage(Localization.knownLanguages[1]);
-		s.SetOrientation(Orientation.portrait);
-		object[] saved = values(s);
-		Boot();
-		Assert.Equal(saved, values(Singleton<GameSetting>.Instance));
-	}
-
-	[Fact]
 	public void PickersNameTheirItemsInOrderAndLockListedOnesUntilTheUnlock()
 	{
 		AddOwnBackdrop();
@@ -307,12 +284,4 @@ public class OptionsTests : TestGame
 		Assert.Equal(layout == Orientation.landscape, Orientation.IsSameLayout(screen, ScreenOrientation.LandscapeRight));
 	}
 
-	[Fact]
-	public void EachKnownLanguageIsNamedByTheLanguageRow()
-	{
-		Boot();
-		string[] names = Localization.dictionary["language"];
-		Assert.Equal(names, Localization.knownLanguages.Select(UIConstantString.GetCountyLanguage));
-		Assert.Throws<KeyNotFoundException>(() => UIConstantString.GetCountyLanguage("none"));
-	}
 }

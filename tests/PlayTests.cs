@@ -281,7 +281,7 @@ public class PlayTests : TestGame
 	}
 
 	[Fact]
-	public void EveryShippedDealHoldsTheWholeDeckWithTheStock()
+	public void EveryShippedDealLaysSevenPilesOfDistinctCards()
 	{
 		foreach (string file in new[] { "ey", "sd" })
 		{

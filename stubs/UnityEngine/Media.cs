@@ -182,11 +182,11 @@ namespace UnityEngine
 			}
 			else if (url.Contains("://"))
 			{
-				error = "Cannot resolve destination host";
+				error = "no network here for " + url;
 				return;
 			}
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
-			else error = "Couldn't open file " + path;
+			else error = "no file at " + path;
 		}
 
 		public AudioClip GetAudioClip(bool threeD = false, bool stream = false) { return error != null ? null : new AudioClip { name = Name }; }

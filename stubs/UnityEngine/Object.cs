@@ -175,18 +175,6 @@ namespace UnityEngine
 			else if (!gameObject.template) Engine.roots.Add(gameObject);
 			Engine.HierarchyChanged(gameObject, was);
 		}
-
-		/// <summary>A descendant by name or by relative path "a/b", inactive ones too.</summary>
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
 	}
 
 	public class Behaviour : Component
@@ -218,7 +206,7 @@ namespace UnityEngine
 		{
 			if (!gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+				Debug.LogError("StartCoroutine refused: '" + name + "' is not active");
 				return null;
 			}
 			Coroutine c = new Coroutine { owner = this };

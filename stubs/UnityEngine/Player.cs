@@ -185,8 +185,6 @@ namespace UnityEngine
 
 		// ---- looking at the scene
 
-		public static IList<GameObject> Roots { get { return Engine.roots.ToArray(); } }
-
 		/// <summary>An object, active or not, by its names from a root: "Root/child/child".</summary>
 		public static GameObject Find(string path)
 		{

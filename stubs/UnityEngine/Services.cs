@@ -8,13 +8,13 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+	public enum KeyCode { Escape = 27 }
 
 	/// <summary>Simulated: every frame lasts deltaTime (1/60 s).</summary>
 	public static class Time
@@ -24,8 +24,6 @@ namespace UnityEngine
 		internal static double now { get { return frames * Step; } }
 
 		public static float deltaTime { get { return (float)Step; } }
-		public static float time { get { return (float)now; } }
-		public static float realtimeSinceStartup { get { return (float)now; } }
 		public static int frameCount { get { return frames; } }
 	}
 
@@ -117,7 +115,6 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
 		internal static void LogException(Exception exception) { Write("Exception: " + exception); }
 		public static void Assert(bool condition) { Assert(condition, null); }
