@@ -146,10 +146,7 @@ public class GameControl : MonoBehaviour
 		if (paused)
 		{
 			clockWasRunning = !stats.pause;
-			if (clockWasRunning)
-			{
-				stats.Pause();
-			}
+			stats.Pause();
 			SaveGame();
 			Singleton<AdSdk>.Instance.OnPause();
 			SetReminders();
@@ -167,10 +164,7 @@ public class GameControl : MonoBehaviour
 
 	void OnApplicationQuit()
 	{
-		if (!Singleton<Stats>.Instance.pause)
-		{
-			Singleton<Stats>.Instance.Pause();
-		}
+		Singleton<Stats>.Instance.Pause();
 		SaveGame();
 	}
 

@@ -234,9 +234,9 @@ public class Stats : Singleton<Stats>
     /// </summary>
 	public void Pause()
 	{
-		if (this.startTime != 0)
+		if (this.startTime != 0 && !this.pause)
 		{
-			// Banks the running segment into timeElapse.
+			// Banks the running segment into timeElapse, once.
 			this.timeElapse += Utils.GetUnixTime() - this.startTime;
 		}
 		this.pause = true;
