@@ -318,7 +318,7 @@ public class AdSdk : Singleton<AdSdk>
                 if (IsVideoReady())
                 {
                     lastDT = System.DateTime.Now;
-                    Singleton<GameSaveData>.Instance.Save("lastDT", lastDT.ToString());
+                    Singleton<GameSaveData>.Instance.Save("lastDT", lastDT.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     ShowRewardedVideo();
                 }
                 else
@@ -651,12 +651,13 @@ public class AdSdk : Singleton<AdSdk>
         }
 
         bool show = false;
-        // lastDT is stored with DateTime.ToString and read back with Convert.ToDateTime, both in
-        // the current culture's format.
-        string s_lastDT = Singleton<GameSaveData>.Instance.Load<string>("lastDT");     
-        if (s_lastDT != null)
+        // lastDT is stored as a plain string with DateTime.ToString and read back with
+        // Convert.ToDateTime, both in the invariant culture's format, so a change of language or
+        // region between the two does not matter.
+        string s_lastDT = Singleton<GameSaveData>.Instance.Load("lastDT");     
+        if (!string.IsNullOrEmpty(s_lastDT))
         {
-            lastDT = Convert.ToDateTime(s_lastDT);
+            lastDT = Convert.ToDateTime(s_lastDT, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         // Requires strictly more than menuVideoInterval minutes, where OnResume uses at least.
@@ -667,7 +668,7 @@ public class AdSdk : Singleton<AdSdk>
         if (show && IsVideoReady())
         {
             lastDT = System.DateTime.Now;
-            Singleton<GameSaveData>.Instance.Save("lastDT", lastDT.ToString());
+            Singleton<GameSaveData>.Instance.Save("lastDT", lastDT.ToString(System.Globalization.CultureInfo.InvariantCulture));
             ShowRewardedVideo();
         }
     }

@@ -90,9 +90,9 @@ public class HintMoveCtrl
 		// Cards are matched to positions by index, so the list must hold at least as many cards as
 		// positions returned.
 		this.movePosition = this.sourceSlot.GetEmptyPosition(this.cardList.Count);
-		this.hintMovePosition = new Vector3(this.movePosition[0].x, this.movePosition[0].y, 0f);
 		if (this.movePosition.Count > 0)
 		{
+			this.hintMovePosition = new Vector3(this.movePosition[0].x, this.movePosition[0].y, 0f);
 			float num = System.Math.Abs(this.movePosition[this.movePosition.Count - 1].y - this.movePosition[0].y);
 			// Puts the hint marker at the middle of the stack's vertical span: targets at y 0 and
 			// -90 put it at y -45.

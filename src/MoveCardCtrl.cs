@@ -266,11 +266,11 @@ public class MoveCardCtrl
     void OnSmartMove()
     {
         // The cards animate through MoveTo; this only polls until each one sits exactly on its
-        // target.
+        // target. Positions past the last card are not used.
         if (cardList.Count > 0 && movePosition.Count > 0)
         {
             var isFinish = true;
-            for (int i = 0; i < movePosition.Count; i++)
+            for (int i = 0; i < cardList.Count; i++)
             {
                 var targetPosition = movePosition[i];
                 var card = cardList[i];

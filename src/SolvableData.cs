@@ -15,8 +15,11 @@ public class SolvableData : Singleton<SolvableData>
     /// </summary>
     private IEnumerator Start()
     {
+        // Android's path is already a jar:file:// URL; elsewhere it is a plain path, which WWW
+        // reads only as a file:// URL.
+        string streamingUrl = Application.platform == RuntimePlatform.Android ? Application.streamingAssetsPath : "file://" + Application.streamingAssetsPath;
         //加载每日挑战关卡
-        string sdFilePath = Path.Combine(Application.streamingAssetsPath, "sd");
+        string sdFilePath = Path.Combine(streamingUrl, "sd");
         WWW wwwDaily = new WWW(sdFilePath);
         yield return wwwDaily;
         while (!wwwDaily.isDone)
@@ -39,7 +42,7 @@ public class SolvableData : Singleton<SolvableData>
             }
         }
         //加载普通关卡
-        string easyFilePath = Path.Combine(Application.streamingAssetsPath, "ey");
+        string easyFilePath = Path.Combine(streamingUrl, "ey");
         WWW www = new WWW(easyFilePath);
         yield return www;
         while (!www.isDone)

@@ -211,7 +211,7 @@ public class TotalStats : Singleton<TotalStats>
 			time
 		}));
 		TotalStats.Stats stats = (mode == 1) ? this.draw1ModelStats : this.draw3ModelStats;
-		// Records are updated for every game, won or lost.
+		// Counts are updated for every game, won or lost; best moves and best time only for a win.
 		stats.gamePlayed++;
 		if (result)
 		{
@@ -228,12 +228,12 @@ public class TotalStats : Singleton<TotalStats>
 			stats.winningStreak = result ? 1 : 0;
 		}
 		stats.lastGameResult = result;
-		// An empty record takes this game's value, even 0. After that, a 0 never replaces it.
-		if (stats.bestMoves == 0)
+		// An empty record takes a won game's value, even 0. After that, a 0 never replaces it.
+		if (result && stats.bestMoves == 0)
 		{
 			stats.bestMoves = moves;
 		}
-		if (moves != 0 && stats.bestMoves > moves)
+		if (result && moves != 0 && stats.bestMoves > moves)
 		{
 			stats.bestMoves = moves;
 		}
@@ -246,11 +246,11 @@ public class TotalStats : Singleton<TotalStats>
 		{
 			stats.bestScore = score;
 		}
-		if (stats.bestTime == 0)
+		if (result && stats.bestTime == 0)
 		{
 			stats.bestTime = time;
 		}
-		if (time != 0 && stats.bestTime > time)
+		if (result && time != 0 && stats.bestTime > time)
 		{
 			stats.bestTime = time;
 		}

@@ -44,6 +44,8 @@ public class UIAutoComplete : MonoBehaviour {
 		this.callback = cb;
 
 		if (show) {
+			// A Close still waiting from an earlier hide must not deactivate the prompt shown now.
+			StopAllCoroutines ();
 			gameObject.SetActive (show);
 			animation.Play ("AM_AutoComplete_Show");
 		} else {

@@ -342,6 +342,8 @@ public class UIDaily : UIDialog
         int maxScore = -1;
         DataDaily data = Singleton<DataDaily>.Instance;
         UIDate maxDateObj = null;
+        // Chosen anew for the month shown: a cell kept from another month now holds another date.
+        selectedDate = null;
 
         int monthCompleteCount = data.GetCompleteCount(year, month);
         // Bar icons light for every threshold reached: 10, 20 and all days of the month. The top
@@ -426,9 +428,9 @@ public class UIDaily : UIDialog
                         isUnsolved = true;
                     }
                     // Each unsolved reachable day takes over the selection, so after the loop the
-                    // last one in grid order is selected. If every day is solved, selectedDate
-                    // keeps its earlier value.
-                    if (isUnsolved)
+                    // last one in grid order is selected. If every day is solved, the last
+                    // reachable day is.
+                    if (isUnsolved || (weekday == todayIndex && selectedDate == null))
                     {
                         if (selectedDate != null)
                         {

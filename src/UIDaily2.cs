@@ -100,8 +100,9 @@ public class UIDaily2 : UIDialog
 	{
 		List<ScoreData> todayTopScore = Singleton<ScoreStats>.Instance.GetTodayTopScore();
 		Debug.Log("todayTopList.Count = " + todayTopScore.Count + ", todayList.Count = " + this.todayList.Count);
-		// Extra scores beyond the available slots are ignored; slots without a score keep the "--"
-		// set in Awake.
+		// Extra scores beyond the available slots are ignored; slots without a score show "--",
+		// whatever an earlier showing put there.
+		this.todayItemList.ForEach(item => item.SetEmpty());
 		for (int i = 0; i < todayTopScore.Count; i++)
 		{
 			if (i >= this.todayList.Count)
@@ -138,11 +139,16 @@ public class UIDaily2 : UIDialog
 
 	private void Refresh7DaysBar()
 	{
-		// Clears all markers before reapplying them, since this runs again on every OnShow.
+		// Clears all markers and crowns before reapplying them, since this runs again on every
+		// OnShow.
 		foreach (UIToggle uitoggle in this.uiDay7Toggle)
 		{
 			uitoggle.value = false;
+			uitoggle.gameObject.SetActive(true);
 		}
+		this.uiCrown01.value = false;
+		this.uiCrown03.value = false;
+		this.uiCrown07.value = false;
 		using (List<GameObject>.Enumerator enumerator2 = this.uiDay7Record.GetEnumerator())
 		{
 			while (enumerator2.MoveNext())
@@ -161,8 +167,6 @@ public class UIDaily2 : UIDialog
 				break;
 			}
 			ScoreData scoreData = status[i];
-			// Crowns are set to true here but never cleared, so once lit they stay lit across
-			// later refreshes.
 			if (i == 0 && scoreData.score > 0)
 			{
 				this.uiCrown01.value = true;
@@ -189,8 +193,7 @@ public class UIDaily2 : UIDialog
 		}
 		if (num != -1)
 		{
-			// The best day swaps its toggle for the record object; that toggle is never
-			// reactivated in this class.
+			// The best day swaps its toggle for the record object until the next refresh.
 			this.uiDay7Toggle[num].gameObject.SetActive(false);
 			this.uiDay7Record[num].SetActive(true);
 		}

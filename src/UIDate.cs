@@ -73,10 +73,10 @@ public class UIDate : MonoBehaviour
 
     public void ShowCrown(bool isShow, bool playAni = false)
     {
-        // Showing this crown hides the number and the platinum crown. With playAni, uiIconCrown is
-        // not toggled here; only the clip is played.
+        // Showing this crown hides the number and the platinum crown; hiding it leaves the platinum
+        // crown as it is. With playAni, uiIconCrown is not toggled here; only the clip is played.
         uiNumber.gameObject.SetActive(!isShow);
-        uiIconPlatinumCrown.SetActive(!isShow);
+        uiIconPlatinumCrown.SetActive(!isShow && uiIconPlatinumCrown.activeSelf);
 
         if (playAni)
         {
@@ -92,7 +92,7 @@ public class UIDate : MonoBehaviour
     {
         // Mirrors ShowCrown, with the two crowns swapped.
         uiNumber.gameObject.SetActive(!isShow);
-        uiIconCrown.SetActive(!isShow);
+        uiIconCrown.SetActive(!isShow && uiIconCrown.activeSelf);
 
         if (playAni)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -235,6 +236,25 @@ public class AdsTests : TestGame, IDisposable
 		Do("pause", "resume");
 		Assert.Equal(2, Advertisement.shown.Count);
 		Assert.Equal(0, rewards);
+	}
+
+	[Fact]
+	public void TheMenuVideoReadsTheLastVideosTimeAfterTheLanguageChanges()
+	{
+		BootAds("providers", "u3d", "menu_video_interval", "0");
+		CultureInfo language = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+			Do("pause", "resume");
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Singleton<AdSdk>.Instance.ShowSwitchMenuVideo();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = language;
+		}
+		Assert.Equal(2, Advertisement.shown.Count);
 	}
 
 	[Theory]

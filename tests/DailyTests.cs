@@ -89,6 +89,25 @@ public class DailyTests : TestGame
 		Assert.Equal(new[] { 1 }, Enumerable.Range(0, 7).Where(i => Calendar.uiDailyInfo.uiPageList[i].activeSelf));
 	}
 
+	[Fact]
+	public void CalendarOnAMonthSolvedUpToTodaySelectsTodayEvenAfterAPageTurn()
+	{
+		Boot();
+		DateTime last = Today.AddDays(-Today.Day);
+		Days.SetTodayScore(last.Year, last.Month, 1, 100);
+		for (int day = 1; day <= Today.Day; day++)
+		{
+			Days.SetTodayScore(Today.Year, Today.Month, day, 100);
+		}
+		Do("click " + Bottom + "uiRankBtn", "click " + Daily + "uiMedalTipBoxParent0");
+		Assert.Equal(Math.Min(Today.Day, 10) + " / 10", Calendar.uiMedalTipBoxProgress[0].text);
+		Do("click " + Daily + "uiPageButtonPrv", "click " + Daily + "uiPageButtonNext");
+		Assert.Equal(Today.ToString("MMMM") + " " + Today.Day, Calendar.uiDayTitle.text);
+		Do("click " + Daily + "uiReplayButton");
+		Assert.True(Player.RunUntil(Host.Dealt, 60f));
+		Assert.Equal(Today, Game.gameDateTime.Date);
+	}
+
 	[Theory]
 	[InlineData(0)]
 	[InlineData(9)]
@@ -234,6 +253,35 @@ public class DailyTests : TestGame
 	}
 
 	[Fact]
+	public void ScoreBoardShownAgainMovesTheWeeksRecordAndEmptiesRowsOfAnotherDay()
+	{
+		string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-M-d"), today = DateTime.Now.ToString("yyyy-M-d");
+		List<ScoreData> week = Enumerable.Range(-1, 7).Select(i => new ScoreData { date = DateTime.Now.AddDays(i).ToString("yyyy-M-d") }).ToList();
+		week[0].score = 500;
+		week[1].score = 300;
+		Player.Start(RuntimePlatform.Android, Host.FindAssets(), data);
+		PlayerPrefs.SetString("day7Status", JsonConvert.SerializeObject(week));
+		PlayerPrefs.SetString("scoreDataList", JsonConvert.SerializeObject(new[] { new ScoreData { score = 300, date = today }, new ScoreData { score = 250, date = today } }));
+		Boot();
+		string[] open = { "click " + Bottom + "uiGameBtn", "click " + Bottom + "uiGameTipBox/uiScoreBtn" };
+		Do(open);
+		UIDaily2 board = UIControl.uiControl.uiDaily2;
+		Assert.True(board.uiDay7Record[0].activeSelf && !board.uiDay7Toggle[0].gameObject.activeSelf);
+		Do("click UIControl/uiDaily2/uiConfirmBtn");
+		Singleton<ScoreStats>.Instance.SetTodayScore(700, 80, 100);
+		Do(open);
+		Assert.True(board.uiDay7Toggle[0].gameObject.activeSelf && board.uiDay7Toggle[0].value && !board.uiDay7Record[0].activeSelf);
+		Assert.True(board.uiDay7Record[1].activeSelf && !board.uiDay7Toggle[1].gameObject.activeSelf);
+		Assert.Equal(new[] { "700", "300", "250" }, board.todayItemList.Take(3).Select(i => i.uiScore.text));
+
+		// The next day, today's list is empty again.
+		Do("click UIControl/uiDaily2/uiConfirmBtn");
+		Singleton<ScoreStats>.Instance.scoreDataList.ForEach(d => d.date = yesterday);
+		Do(open);
+		Assert.All(board.todayItemList, i => Assert.Equal("--", i.uiScore.text));
+	}
+
+	[Fact]
 	public void StatisticsShowWinsAndGivenUpGamesAndResetOnYesOnly()
 	{
 		WinNearlyWonGame();
@@ -321,16 +369,17 @@ public class DailyTests : TestGame
 		Assert.Equal(1, stats.GetDraw1Stats().winningStreak);
 		stats.SetGameStats(1, true, 400, 100, 350);
 		Assert.Equal(2, stats.GetDraw1Stats().winningStreak);
-		stats.SetGameStats(1, false, 0, 0, 0);
+		// A quick loss in few moves sets no best.
+		stats.SetGameStats(1, false, 50, 10, 20);
 		TotalStats.Stats draw1 = stats.GetDraw1Stats();
-		Assert.Equal(new[] { 0, 100, 500, 300, 900 }, new[] { draw1.winningStreak, draw1.bestMoves, draw1.bestScore, draw1.bestTime, draw1.cumulativeScore });
+		Assert.Equal(new[] { 0, 100, 500, 300, 950 }, new[] { draw1.winningStreak, draw1.bestMoves, draw1.bestScore, draw1.bestTime, draw1.cumulativeScore });
 		Assert.Equal("66.67%", draw1.WinPercentage());
 
 		TotalStats.Stats total = stats.GetTotalStats();
 		Assert.Equal(new object[] { 3, 100, 300, "--:--" }, new object[] { total.gamePlayed, total.bestMoves, total.bestTime, stats.GetDraw3Stats().BestTime() });
 		stats.SetGameStats(3, true, 700, 90, 400);
 		total = stats.GetTotalStats();
-		Assert.Equal(new[] { 4, 3, 1, 90, 700, 300, 1600 }, new[] { total.gamePlayed, total.gameWon, total.winningStreak, total.bestMoves, total.bestScore, total.bestTime, total.cumulativeScore });
+		Assert.Equal(new[] { 4, 3, 1, 90, 700, 300, 1650 }, new[] { total.gamePlayed, total.gameWon, total.winningStreak, total.bestMoves, total.bestScore, total.bestTime, total.cumulativeScore });
 		Assert.Equal("75%", total.WinPercentage());
 		Assert.Equal("16.67%", new TotalStats.Stats { gamePlayed = 6, gameWon = 1 }.WinPercentage());
 		Assert.Equal("0%", new TotalStats.Stats().WinPercentage());

@@ -19,7 +19,7 @@ namespace AndroidAudioBypass {
 			BypassAudioSource source = new GameObject("BypassAudioSource " + path).AddComponent<BypassAudioSource>();
 			source.path = path;
 			source.manager = manager;
-			source.loaded = File.Exists(Path.Combine(Application.streamingAssetsPath, path));
+			source.loaded = File.Exists(Path.Combine(Application.dataPath, "StreamingAssets", path));
 			if (!source.loaded) Debug.LogError("BypassAudioSource: no sound file " + path);
 			return source;
 		}

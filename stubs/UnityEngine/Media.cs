@@ -158,7 +158,7 @@ namespace UnityEngine
 		public void Stop(bool withChildren = true) { isPlaying = false; }
 	}
 
-	/// <summary>Reads file:// URLs and plain paths at once; there is no network, so other URLs fail.</summary>
+	/// <summary>Reads file:// (and Android's jar:file://) URLs at once; there is no network, so other URLs fail, and so does a path with no scheme.</summary>
 	public class WWW
 	{
 		public string url { get; private set; }
@@ -174,15 +174,16 @@ namespace UnityEngine
 		{
 			this.url = url;
 			bytes = new byte[0];
-			string path = url;
-			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+			string path = url.StartsWith("jar:file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(4) : url;
+			if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 			{
-				string p = Uri.UnescapeDataString(url.Substring(7)).TrimStart('/');
+				string p = Uri.UnescapeDataString(path.Substring(7)).TrimStart('/');
 				path = p.Length > 1 && p[1] == ':' ? p : "/" + p;
 			}
-			else if (url.Contains("://"))
+			else
 			{
-				error = "no network here for " + url;
+				// A path with no scheme is no URL to Unity either.
+				error = (url.Contains("://") ? "no network here for " : "no URL scheme in ") + url;
 				return;
 			}
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);

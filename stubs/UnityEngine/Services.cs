@@ -36,7 +36,8 @@ namespace UnityEngine
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		/// <summary>The assets folder.</summary>
 		public static string dataPath { get; internal set; } = "Assets";
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+		/// <summary>On Android a jar:file:// URL into the package, as Unity gives it there; elsewhere a plain path.</summary>
+		public static string streamingAssetsPath { get { string path = Path.GetFullPath(Path.Combine(dataPath, "StreamingAssets")); return platform == RuntimePlatform.Android ? "jar:file://" + path : path; } }
 		public static string persistentDataPath { get; internal set; }
 		public static string productName { get { return "Solitaire"; } }
 		public static string identifier { get { return "com.example.solitaire"; } }
