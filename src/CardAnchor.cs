@@ -52,8 +52,7 @@ public class CardAnchor : CardSlot {
 				tempOffset = this.flipCardSpace;
 			}
 			childPos.y -= (tempOffset);
-			Vector3 temp = new Vector3(childPos.x,childPos.y,childPos.z);
-			list.Add (temp);
+			list.Add (childPos);
 		}
 		return list;
 	}
@@ -67,30 +66,27 @@ public class CardAnchor : CardSlot {
 
 	public void Refactory() {
 		float offset = 0f;
-		float flipingOffset = 0f;
 		// Starts from one card's full height, then adds one gap per card. Face-up gaps use the
 		// default spacing so the result doesn't depend on a previous squeeze.
-		float totalHeigt = (this.cardStack.Count>0)?this.cardStack[0].height:0;
+		float totalHeight = (this.cardStack.Count>0)?this.cardStack[0].height:0;
 		List<CardBase> flipCards = new List<CardBase>();
-		Vector3 pos = this.GetPosition ();
 		for (int i = 0; i < this.cardStack.Count; i++) {
 			CardBase card = this.cardStack[i];
 			offset = (card.flip) ? defaultflipCardSpace : this.unflipCardSpace;
 			if (card.flip) {
 				flipCards.Add(card);
-				flipingOffset += flipCardSpace;
 			}
-			totalHeigt += offset;
+			totalHeight += offset;
 		}
 		float upThreshold = 700f;
 		
 		if (Orientation.CurrentOrientation() == Orientation.landscape) {
 			upThreshold = 1280f;
 		}
-		if (totalHeigt>upThreshold) {
+		if (totalHeight>upThreshold) {
 			// Spreads the overflow across the gaps between face-up cards. Example: portrait, total
 			// 800, five face-up cards gives 100/4 = 25, so spacing becomes 50 - 25 = 25.
-			float addFromTotal = (totalHeigt - upThreshold)/(flipCards.Count-1);
+			float addFromTotal = (totalHeight - upThreshold)/(flipCards.Count-1);
 			this.flipCardSpace = defaultflipCardSpace;
 			this.flipCardSpace -= addFromTotal;
 		} else {
@@ -130,8 +126,8 @@ public class CardAnchor : CardSlot {
 			return true;
 		}
 		if (this.cardStack.Count > 0) {
-			CardBase lastOwner = this.cardStack[this.cardStack.Count-1];
-			if ((lastOwner.rank - card.rank == 1) && !(lastOwner.IsSameColor(card))) {
+			CardBase lastCard = this.cardStack[this.cardStack.Count-1];
+			if ((lastCard.rank - card.rank == 1) && !(lastCard.IsSameColor(card))) {
 				return true;
 			}
 		}

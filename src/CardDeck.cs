@@ -100,25 +100,24 @@ public class CardDeck :CardSlot
 		if (cardStack.Count > 0) {
 			
 			//按设置的抽牌模式抽牌，如果只有一张则抽一张，否则设置的数量为准
-			int num = cardStack.Count >= GameSetting.Instance.cardMode ? GameSetting.Instance.cardMode : cardStack.Count;
+			int drawCount = cardStack.Count >= GameSetting.Instance.cardMode ? GameSetting.Instance.cardMode : cardStack.Count;
 
 			//判断播放抽牌声音
-			if (num == 1) {
+			if (drawCount == 1) {
 				SoundManager.Instance.PlaySound("draw_card1-wav");
 			} else {
 				SoundManager.Instance.PlaySound("draw_card3-wav");
 			}
 			
 			List<CardBase> list = new List<CardBase>();
-			for (int i=0; i<num; i++) 
+			for (int i=0; i<drawCount; i++) 
 			{
-				CardBase cardInDeck = cardStack[i];
-				list.Add(cardInDeck);
+				list.Add(cardStack[i]);
 			}
 			
 			// The drawn cards are removed from the stock before the waste takes them, so the slots
 			// never share a card.
-			cardStack.RemoveRange(0, num);
+			cardStack.RemoveRange(0, drawCount);
 			
 			CardDraw draw = MoveRule.Instance.GetCardDraw();
 			draw.SmartMove(list, this);

@@ -44,11 +44,7 @@ public class CardSite : CardSlot
 		List<Vector3> rt = new List<Vector3>();
 		Vector3 position = GetPosition();
 		for (int i=0; i<num; i++) {
-			Vector3 p = new Vector3();
-			p.x = position.x;
-			p.y = position.y;
-			p.z = position.z;
-			rt.Add(p);
+			rt.Add(position);
 		}
 		return rt;
 	}

@@ -125,8 +125,7 @@ public class CardSlot : MonoBehaviour
 			cardSlotData.cards.Add(card.ToCardData());
 		}
 
-		string json = Newtonsoft.Json.JsonConvert.SerializeObject(cardSlotData);
-		return json;
+		return Newtonsoft.Json.JsonConvert.SerializeObject(cardSlotData);
 
 	}
 
@@ -291,9 +290,8 @@ public class CardSlot : MonoBehaviour
 	/// </summary>
 	public virtual void ReverseMove(Move move)
 	{
-		List<CardBase> cards = null;
 		// Returns null when the slot holds fewer than move.count cards.
-		cards = PopCards(move.count);
+		List<CardBase> cards = PopCards(move.count);
 
 		if (move.reverse)
 		{
@@ -438,7 +436,7 @@ public class CardSlot : MonoBehaviour
 
 	/// <summary>
 	/// Runs on the slot the cards were dragged from. Release writes the receiving slot into
-	/// sourceSlot.
+	/// targetSlot.
 	/// </summary>
 	virtual public bool OnDropCard(CardBase card)
 	{
@@ -448,16 +446,16 @@ public class CardSlot : MonoBehaviour
 		{
 			c.SetIdle();
 		}
-		CardSlot sourceSlot = null;
+		CardSlot targetSlot = null;
 
-		if (Singleton<MoveRule>.Instance.Release(moveCtrl.cardList, ref sourceSlot))
+		if (Singleton<MoveRule>.Instance.Release(moveCtrl.cardList, ref targetSlot))
 		{
-			sourceSlot.DropCard(moveCtrl.cardList);
+			targetSlot.DropCard(moveCtrl.cardList);
 			PopCards(moveCtrl.Count());
 
 			Singleton<SoundManager>.Instance.PlaySound(dropCardSound);
 
-			Move move = Move.CreateMove(this.anchorIndex, sourceSlot.anchorIndex, moveCtrl.cardList.Count);
+			Move move = Move.CreateMove(this.anchorIndex, targetSlot.anchorIndex, moveCtrl.cardList.Count);
 
 			CardBase lastCard = GetTopCard();
 			if(lastCard != null && !lastCard.flip)
@@ -555,13 +553,7 @@ public class CardSlot : MonoBehaviour
 
 		for (int i = 0; i < num; ++i)
 		{
-			Vector3 data = new Vector3();
-
-			data.x = nextPos.x;
-			data.y = nextPos.y;
-			data.z = nextPos.z;
-
-			ret.Add(data);
+			ret.Add(nextPos);
 
 			// For next position
 			nextPos.y -= flipCardSpace;
@@ -619,9 +611,9 @@ public class CardSlot : MonoBehaviour
 		}
 
 		Debug.Log("=== Print PopTapCards");
-		foreach(var i in ret)
+		foreach(var tapCard in ret)
 		{
-			Debug.Log("pop card = " + i);
+			Debug.Log("pop card = " + tapCard);
 		}
 		Debug.Log("=== End Print PopTapCards");
 		return ret;
@@ -644,10 +636,8 @@ public class CardSlot : MonoBehaviour
 			return null;
 		}
 
-		List<CardBase> cards = new List<CardBase>();
-
 		int index = cardStack.Count - num;
-		cards = cardStack.GetRange(index, num);
+		List<CardBase> cards = cardStack.GetRange(index, num);
 		cardStack.RemoveRange(index, num);
 
 		foreach(CardBase card in cards)

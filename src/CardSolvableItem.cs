@@ -13,12 +13,12 @@ public class CardSolvableItem
         string[] tmp = s.Split('-');
         int ss = int.Parse(tmp[0]);
         int rr = int.Parse(tmp[1]);
-        suit = (CardBase.Suit)TranslateIxveTorSuit(ss);
+        suit = (CardBase.Suit)TranslateCodeToSuit(ss);
         rank  = rr;
     }
 
     //天红地方黑，文红武黑
-    private int TranslateIxveTorSuit(int s)
+    private int TranslateCodeToSuit(int s)
     {
         // A code outside 0 to 3 falls back to the suit whose enum value is 0.
         int snew = 0;

@@ -32,12 +32,12 @@ public class DealCardsAni : MonoBehaviour {
 		this.cardAnchorList = cardAnchorList;
 		this.round 			= round;
 
-		StartCoroutine (DoDeal2 ());
+		StartCoroutine (DoDeal ());
 	}
 
-	private void MoveCard(CardAnchor sourceSlot, CardBase card)
+	private void MoveCard(CardAnchor anchor, CardBase card)
 	{
-		Vector3 targetPos = sourceSlot.GetDealPosition();
+		Vector3 targetPos = anchor.GetDealPosition();
 
 		// Move
 		card.MoveTo(targetPos, 1.0f);
@@ -45,10 +45,10 @@ public class DealCardsAni : MonoBehaviour {
 		// Change Slot
 		List<CardBase> cards = new List<CardBase>();
 		cards.Add(card);
-		sourceSlot.AddCards(cards);
+		anchor.AddCards(cards);
 	}
 
-	IEnumerator DoDeal2()
+	IEnumerator DoDeal()
 	{
 		int baseDepth = 200;
 
@@ -65,10 +65,10 @@ public class DealCardsAni : MonoBehaviour {
 			List<Vector3> cardDeckPos = cardDeck.GetEmptyPosition(1);
 			// baseDepth keeps rising across passes, so each dealt card draws above the restacked
 			// deck and above earlier cards.
-			foreach (var i in deck)
+			foreach (var card in deck)
 			{
-				i.SetDepth(++baseDepth);
-				i.SetPosition(cardDeckPos[0]);
+				card.SetDepth(++baseDepth);
+				card.SetPosition(cardDeckPos[0]);
 			}
 
 			// The deal sound plays only on the first four passes.

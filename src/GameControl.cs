@@ -577,7 +577,7 @@ public class GameControl : MonoBehaviour
 		{
 			if (state)
 			{
-				Messenger.Broadcast("ShowFinishInviteMessage");
+				Messenger.Broadcast(MessageDefine.ShowFinishInviteMessage);
 			}
 		});
 	}

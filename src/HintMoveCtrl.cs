@@ -57,7 +57,7 @@ public class HintMoveCtrl
 		// passes.
 		if (delay > 0)
 		{
-			this.tickCount = this.GetTickCount() + (long)delay;
+			this.tickCount = this.GetTickCount() + delay;
 			this.delayState = state;
 			this.state = HintMoveCtrl.State.delay;
 		}
@@ -93,19 +93,18 @@ public class HintMoveCtrl
 		if (this.movePosition.Count > 0)
 		{
 			this.hintMovePosition = new Vector3(this.movePosition[0].x, this.movePosition[0].y, 0f);
-			float num = System.Math.Abs(this.movePosition[this.movePosition.Count - 1].y - this.movePosition[0].y);
+			float spread = System.Math.Abs(this.movePosition[this.movePosition.Count - 1].y - this.movePosition[0].y);
 			// Puts the hint marker at the middle of the stack's vertical span: targets at y 0 and
 			// -90 put it at y -45.
-			this.hintMovePosition.y -= num / 2f;
+			this.hintMovePosition.y -= spread / 2f;
 		}
-		this.SetState(HintMoveCtrl.State.show_frame, 0);
+		this.SetState(HintMoveCtrl.State.show_frame);
 	}
 
 	private long GetTickCount()
 	{
-		long ticks = DateTime.Now.Ticks;
 		// 10,000 ticks per millisecond, so this is wall-clock milliseconds.
-		return ticks / 10000L;
+		return DateTime.Now.Ticks / 10000L;
 	}
 
 	/// <summary>
@@ -120,7 +119,7 @@ public class HintMoveCtrl
 		case HintMoveCtrl.State.delay:
 			if (this.GetTickCount() >= this.tickCount)
 			{
-				this.SetState(this.delayState, 0);
+				this.SetState(this.delayState);
 			}
 			break;
 		case HintMoveCtrl.State.show_frame:
@@ -146,34 +145,34 @@ public class HintMoveCtrl
 		Debug.Log("MoveCardCtrl OnUpdate cardList.Count = " + this.cardList.Count + ", movePosition.Count = " + this.movePosition.Count);
 		if (this.cardList.Count > 0 && this.movePosition.Count > 0)
 		{
-			bool flag = true;
+			bool isFinish = true;
 			for (int i = 0; i < this.movePosition.Count; i++)
 			{
-				Vector3 b = this.movePosition[i];
-				CardBase cardBase = this.cardList[i];
-				Vector3 vector = cardBase.GetPosition();
+				Vector3 targetPosition = this.movePosition[i];
+				CardBase card = this.cardList[i];
+				Vector3 cardPosition = card.GetPosition();
 				if (this.speed == 0f)
 				{
-					float num = Vector3.Distance(vector, b);
-					Debug.Log("distance = " + num.ToString());
+					float distance = Vector3.Distance(cardPosition, targetPosition);
+					Debug.Log("distance = " + distance.ToString());
 					// Set once from the first card's distance, so that card always takes 128/300,
 					// about 0.43 s, whatever the distance. The other cards and the marker move at
 					// the same speed.
-					this.speed = 300f * num / 128f;
+					this.speed = 300f * distance / 128f;
 				}
-				float num2 = this.speed * Time.deltaTime;
-				cardBase.SetPosition(Vector3.MoveTowards(vector, b, num2));
-				if (cardBase.GetPosition() != b)
+				float step = this.speed * Time.deltaTime;
+				card.SetPosition(Vector3.MoveTowards(cardPosition, targetPosition, step));
+				if (card.GetPosition() != targetPosition)
 				{
-					flag = false;
+					isFinish = false;
 				}
 			}
 			if (this.hintGo != null)
 			{
-				float num3 = this.speed * Time.deltaTime;
-				this.hintGo.transform.localPosition = Vector3.MoveTowards(this.hintGo.transform.localPosition, this.hintMovePosition, num3);
+				float step = this.speed * Time.deltaTime;
+				this.hintGo.transform.localPosition = Vector3.MoveTowards(this.hintGo.transform.localPosition, this.hintMovePosition, step);
 			}
-			if (flag)
+			if (isFinish)
 			{
 				this.SetState(HintMoveCtrl.State.hide_all, 500);
 			}

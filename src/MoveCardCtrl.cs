@@ -132,10 +132,10 @@ public class MoveCardCtrl
         hintMovePosition = new Vector3(movePosition[0].x, movePosition[0].y);
         if (movePosition.Count > 0)
         {
-            var multiMove = System.Math.Abs(movePosition[movePosition.Count - 1].y - movePosition[0].y);
+            var spread = System.Math.Abs(movePosition[movePosition.Count - 1].y - movePosition[0].y);
             // The hint object sits half the stack's spread above the first position. For example,
             // first y -40 and last y -100 give y -10.
-            hintMovePosition.y += multiMove / 2;
+            hintMovePosition.y += spread / 2;
         }
 
         SetState(State.hint_move);
@@ -274,7 +274,6 @@ public class MoveCardCtrl
             {
                 var targetPosition = movePosition[i];
                 var card = cardList[i];
-                var cardPosition = card.GetPosition();
 
                 if (card.GetPosition() != targetPosition)
                 {

@@ -152,9 +152,7 @@ public class MoveRule : Singleton<MoveRule>
     /// </summary>
     public bool SmartMoveSite(CardBase card, CardSlot sourceSlot, ref CardSlot targetSlot)
     {
-        var topCard = card;
-
-        Debug.Log("SmartMoveSite topCard = " + topCard);
+        Debug.Log("SmartMoveSite topCard = " + card);
 
         var siteList = GetCardSites();
         foreach (var site in siteList)
@@ -162,12 +160,9 @@ public class MoveRule : Singleton<MoveRule>
             var isSame = sourceSlot.EqualTo(site);
             if (!isSame)
             {
-                var canDrop = site.CanDropCard(topCard);
+                var canDrop = site.CanDropCard(card);
                 if (canDrop)
                 {
-                    var newCardList = new List<CardBase>();
-                    newCardList.Add(card);
-
                     targetSlot = site;
                     return true;
                 }
@@ -183,8 +178,7 @@ public class MoveRule : Singleton<MoveRule>
             return false;
         }
 
-        var card = cardList[0];
-        var topCard = card;
+        var topCard = cardList[0];
 
         Debug.Log("SmartMove topCard = " + topCard);
 
@@ -201,7 +195,6 @@ public class MoveRule : Singleton<MoveRule>
                     if (canDrop)
                     {
                         targetSlot = site;
-                        var movePosition = targetSlot.GetEmptyPosition(cardList.Count);
                         return true;
                     }
                 }
@@ -222,7 +215,6 @@ public class MoveRule : Singleton<MoveRule>
                     Debug.Log("anchor got it!");
                     targetSlot = anchor;
 
-                    var movePosition = targetSlot.GetEmptyPosition(cardList.Count);
                     return true;
                 }
             }

@@ -49,8 +49,8 @@ public class SolvableData : Singleton<SolvableData>
         {
             yield return null;
         }
-        string[] firstRoundLines = www.text.Split('\n');
-        foreach (string line in firstRoundLines)
+        string[] normalLines = www.text.Split('\n');
+        foreach (string line in normalLines)
         {
             if (!string.IsNullOrEmpty(line))
             {
@@ -61,15 +61,13 @@ public class SolvableData : Singleton<SolvableData>
 
     public CardSolvableRound GetRoundByIndex(int index)
     {
-        CardSolvableRound round = new CardSolvableRound(roundList[index], index, CardSolvableRound.RoundType.normal);
-        return round;
+        return new CardSolvableRound(roundList[index], index, CardSolvableRound.RoundType.normal);
     }
 
     public CardSolvableRound GetRandomtRound()
     {
         int randomIndex = Utils.GetRandomInt(roundList.Count);
-        CardSolvableRound round = new CardSolvableRound(roundList[randomIndex], randomIndex, CardSolvableRound.RoundType.normal);
-        return round;
+        return new CardSolvableRound(roundList[randomIndex], randomIndex, CardSolvableRound.RoundType.normal);
     }
 
 	/**
@@ -82,7 +80,6 @@ public class SolvableData : Singleton<SolvableData>
         {
             index = index % dailyRoundList.Count;
         }
-        CardSolvableRound round = new CardSolvableRound(dailyRoundList[index], index, CardSolvableRound.RoundType.daily);
-        return round;
+        return new CardSolvableRound(dailyRoundList[index], index, CardSolvableRound.RoundType.daily);
     }
 }
