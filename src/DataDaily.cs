@@ -88,14 +88,13 @@ public class DataDaily : Singleton<DataDaily>
 			{
 				return false;
 			}
-			var data = JsonConvert.DeserializeObject<List<int>>(jStr);
-			cachedScores[monthDataName] = data;
+			cachedScores[monthDataName] = JsonConvert.DeserializeObject<List<int>>(jStr);
 		}
 
 		return true;
 	}
 
-	// Return isTop of the monther b
+	// Return whether score is the top of the month
 	public bool TopScoreInMonth(int year, int month, int score)
 	{
 		// 这里需要创建总条目的数据
@@ -109,9 +108,9 @@ public class DataDaily : Singleton<DataDaily>
 		// score counts as top only when every stored score is strictly lower. With a best of 500,
 		// a score of 500 is not top.
 		bool isTop = true;
-		foreach (int i in monthScore)
+		foreach (int dayScore in monthScore)
 		{
-			if (i >= score)
+			if (dayScore >= score)
 			{
 				isTop = false;
 				break;
@@ -172,10 +171,10 @@ public class DataDaily : Singleton<DataDaily>
 
 		List<int> monthScore = cachedScores[monthDataName];
 
-		foreach (int i in monthScore)
+		foreach (int dayScore in monthScore)
 		{
 			// Only positive scores count as complete.
-			if (i > 0)
+			if (dayScore > 0)
 			{
 				count = count + 1;
 			}

@@ -28,8 +28,7 @@ public class ScoreStats : Singleton<ScoreStats> {
 	}
 
 	string Today() {
-		string t = System.DateTime.Now.ToString ("yyyy-M-d");
-		return t;
+		return System.DateTime.Now.ToString ("yyyy-M-d");
 	}
 
 	/// <summary>
@@ -106,8 +105,8 @@ public class ScoreStats : Singleton<ScoreStats> {
 		Debug.Log ("===== scoreDataList end");
 
 		Debug.Log ("===== day7Status ");
-		foreach (var item8 in day7Status) {
-			Debug.Log(item8.ToString());
+		foreach (var item in day7Status) {
+			Debug.Log(item.ToString());
 		}
 		Debug.Log ("===== day7Status end");
 	}
@@ -133,8 +132,8 @@ public class ScoreStats : Singleton<ScoreStats> {
 			if(day7Status[i].date == t && score > day7Status[i].score){
 				day7Status [i].score = score;
 
-				string js2 = JsonConvert.SerializeObject (day7Status);
-				Singleton<GameSaveData>.Instance.Save ("day7Status", js2);
+				string day7Json = JsonConvert.SerializeObject (day7Status);
+				Singleton<GameSaveData>.Instance.Save ("day7Status", day7Json);
 
 				break;
 			}

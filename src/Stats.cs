@@ -77,19 +77,19 @@ public class Stats : Singleton<Stats>
 	{
 		// Seconds since the clock last started, plus time banked by earlier pauses. 125 s gives
 		// "02:05" and 3725 s gives "01:02:05".
-		int num = Utils.GetUnixTime() - this.startTime;
-		num += this.timeElapse;
-		int num2 = num / 3600;
-		int num3 = num % 3600;
-		num3 = num3 / 60;
-		int num4 = num % 60;
-		if (num2 == 0)
+		int totalSeconds = Utils.GetUnixTime() - this.startTime;
+		totalSeconds += this.timeElapse;
+		int hours = totalSeconds / 3600;
+		int minutes = totalSeconds % 3600;
+		minutes = minutes / 60;
+		int seconds = totalSeconds % 60;
+		if (hours == 0)
 		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}", num3, num4);
+			this.lastFormatTime = string.Format("{0:D2}:{1:D2}", minutes, seconds);
 		}
 		else
 		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}:{2:D2}", num2, num3, num4);
+			this.lastFormatTime = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, seconds);
 		}
 	}
 
@@ -121,18 +121,18 @@ public class Stats : Singleton<Stats>
 		this.moves = statsData.moves;
 		this.score = statsData.score;
 		this.timeElapse = statsData.timeElapse;
-		int num = this.timeElapse;
-		int num2 = num / 3600;
-		int num3 = num % 3600;
-		num3 = num3 / 60;
-		int num4 = num % 60;
-		if (num2 == 0)
+		int totalSeconds = this.timeElapse;
+		int hours = totalSeconds / 3600;
+		int minutes = totalSeconds % 3600;
+		minutes = minutes / 60;
+		int seconds = totalSeconds % 60;
+		if (hours == 0)
 		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}", num3, num4);
+			this.lastFormatTime = string.Format("{0:D2}:{1:D2}", minutes, seconds);
 		}
 		else
 		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}:{2:D2}", num2, num3, num4);
+			this.lastFormatTime = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, seconds);
 		}
 	}
 

@@ -16,23 +16,23 @@ public class TotalStats : Singleton<TotalStats>
 	{
 		// A missing record is replaced by empty stats and saved at once, so both keys exist after
 		// startup.
-		string text = Singleton<GameSaveData>.Instance.Load("draw1ModelStats");
-		if (string.IsNullOrEmpty(text))
+		string draw1Json = Singleton<GameSaveData>.Instance.Load("draw1ModelStats");
+		if (string.IsNullOrEmpty(draw1Json))
 		{
 			this.ResetDraw1Data();
 		}
 		else
 		{
-			this.draw1ModelStats = JsonConvert.DeserializeObject<TotalStats.Stats>(text);
+			this.draw1ModelStats = JsonConvert.DeserializeObject<TotalStats.Stats>(draw1Json);
 		}
-		string text2 = Singleton<GameSaveData>.Instance.Load("draw3ModelStats");
-		if (string.IsNullOrEmpty(text2))
+		string draw3Json = Singleton<GameSaveData>.Instance.Load("draw3ModelStats");
+		if (string.IsNullOrEmpty(draw3Json))
 		{
 			this.ResetDraw3Data();
 		}
 		else
 		{
-			this.draw3ModelStats = JsonConvert.DeserializeObject<TotalStats.Stats>(text2);
+			this.draw3ModelStats = JsonConvert.DeserializeObject<TotalStats.Stats>(draw3Json);
 		}
 	}
 
@@ -130,15 +130,7 @@ public class TotalStats : Singleton<TotalStats>
 		// Mode 1 is draw-one and any other value selects draw-three, here and in the methods
 		// below.
 		TotalStats.Stats stats = (mode == 1) ? this.draw1ModelStats : this.draw3ModelStats;
-		UnityEngine.Debug.Log(string.Concat(new object[]
-		{
-			"IsNewBestScore mode = ",
-			mode,
-			", score = ",
-			score,
-			", stats.bestScore = ",
-			stats.bestScore
-		}));
+		Debug.Log("IsNewBestScore mode = " + mode + ", score = " + score + ", stats.bestScore = " + stats.bestScore);
 		// Strictly greater, so equalling the record does not count as new.
 		return score > stats.bestScore;
 	}
@@ -152,15 +144,7 @@ public class TotalStats : Singleton<TotalStats>
 	public bool IsNewBestMoves(int mode, int moves)
 	{
 		TotalStats.Stats stats = (mode == 1) ? this.draw1ModelStats : this.draw3ModelStats;
-		UnityEngine.Debug.Log(string.Concat(new object[]
-		{
-			"IsNewBestScore mode = ",
-			mode,
-			", moves = ",
-			moves,
-			", stats.bestMoves = ",
-			stats.bestMoves
-		}));
+		Debug.Log("IsNewBestScore mode = " + mode + ", moves = " + moves + ", stats.bestMoves = " + stats.bestMoves);
 		// 0 means no record yet, so any move count is a new best.
 		return stats.bestMoves == 0 || moves < stats.bestMoves;
 	}
@@ -174,15 +158,7 @@ public class TotalStats : Singleton<TotalStats>
 	public bool IsNewBestTime(int mode, int time)
 	{
 		TotalStats.Stats stats = (mode == 1) ? this.draw1ModelStats : this.draw3ModelStats;
-		UnityEngine.Debug.Log(string.Concat(new object[]
-		{
-			"IsNewBestScore mode = ",
-			mode,
-			", time = ",
-			time,
-			", stats.bestTime = ",
-			stats.bestTime
-		}));
+		Debug.Log("IsNewBestScore mode = " + mode + ", time = " + time + ", stats.bestTime = " + stats.bestTime);
 		// 0 means no record yet, so any time is a new best.
 		return stats.bestTime == 0 || time < stats.bestTime;
 	}
@@ -197,19 +173,7 @@ public class TotalStats : Singleton<TotalStats>
     /// <param name="time">时间</param>
 	public void SetGameStats(int mode, bool result, int score, int moves, int time)
 	{
-		UnityEngine.Debug.Log(string.Concat(new object[]
-		{
-			"TotalStats SetGameStats mode ",
-			mode,
-			", result = ",
-			result,
-			", score = ",
-			score,
-			", moves = ",
-			moves,
-			", time = ",
-			time
-		}));
+		Debug.Log("TotalStats SetGameStats mode " + mode + ", result = " + result + ", score = " + score + ", moves = " + moves + ", time = " + time);
 		TotalStats.Stats stats = (mode == 1) ? this.draw1ModelStats : this.draw3ModelStats;
 		// Counts are updated for every game, won or lost; best moves and best time only for a win.
 		stats.gamePlayed++;
@@ -301,25 +265,10 @@ public class TotalStats : Singleton<TotalStats>
 		{
 			// Declared with new, so it hides object.ToString. Calls through an object reference or
 			// string formatting use the default text instead.
-			return string.Concat(new object[]
-			{
-				"Stats gamePlayed = ",
-				this.gamePlayed,
-				",gameWon = ",
-				this.gameWon,
-				",winningStreak = ",
-				this.winningStreak,
-				",lastGameResult = ",
-				this.lastGameResult,
-				",bestMoves = ",
-				this.bestMoves,
-				",bestScore = ",
-				this.bestScore,
-				",bestTime = ",
-				this.bestTime,
-				",cumulativeScore = ",
-				this.cumulativeScore
-			});
+			return "Stats gamePlayed = " + this.gamePlayed + ",gameWon = " + this.gameWon +
+				",winningStreak = " + this.winningStreak + ",lastGameResult = " + this.lastGameResult +
+				",bestMoves = " + this.bestMoves + ",bestScore = " + this.bestScore +
+				",bestTime = " + this.bestTime + ",cumulativeScore = " + this.cumulativeScore;
 		}
 
         /// <summary>

@@ -314,8 +314,7 @@ public class UIDaily : UIDialog
         Singleton<DataDaily>.Instance.showingYear = year;
         Singleton<DataDaily>.Instance.showingMonth = month;
         DateTime showMonthTime = new DateTime(year, month, 1);
-        string tmp = showMonthTime.ToString("MMMM");
-        uiTitle.text = SolviVex.Utils.GetLocalizationValue(tmp);
+        uiTitle.text = SolviVex.Utils.GetLocalizationValue(showMonthTime.ToString("MMMM"));
 
         int i;
         int today_day = DateTime.Today.Day;
@@ -326,7 +325,7 @@ public class UIDaily : UIDialog
         // blank cells before day 1. A month starting on Wednesday gives 3, putting day 1 in cell
         // 3.
         int start_weeks = (int)dt.DayOfWeek;
-        int weekday = 0;
+        int cellIndex = 0;
         // maxDay is the exclusive end of the month's cells. For 3 + 30 = 33, cells 3 to 32 hold
         // days and the rest are hidden.
         int maxDay = start_weeks + days;
@@ -378,16 +377,14 @@ public class UIDaily : UIDialog
 
         for (i = 0 ; i < 6 ; i ++)
         {
-            int y = i * -70;
             for (int j = 0 ; j < 7 ; j ++)
             {
-                weekday = i * 7 + j;
-                int x = j * 80;
-                UIDate obj = dateList[weekday];
+                cellIndex = i * 7 + j;
+                UIDate obj = dateList[cellIndex];
                 // Maps a cell to its day of month. With start_weeks 3, cell 3 is day 1 and cell 32
                 // is day 30.
-                int day = weekday + 1 - start_weeks;
-                if (weekday >= start_weeks && weekday < maxDay)
+                int day = cellIndex + 1 - start_weeks;
+                if (cellIndex >= start_weeks && cellIndex < maxDay)
                 {
                     obj.Show(true);
                     obj.ShowNewTip(false);
@@ -395,11 +392,11 @@ public class UIDaily : UIDialog
                     bool isUnsolved = false;
                     if (month == DateTime.Today.Month)
                     {
-                        obj.Set(year, month, day, false, false, false, (weekday <= todayIndex));
+                        obj.Set(year, month, day, false, false, false, (cellIndex <= todayIndex));
                         // Future days of the current month are drawn but not clickable. The
                         // continue skips the score lookup, so they get no crown and are never
                         // auto-selected.
-                        if (weekday > todayIndex)
+                        if (cellIndex > todayIndex)
                         {
                             obj.SetClickable(false);
                             continue;
@@ -430,7 +427,7 @@ public class UIDaily : UIDialog
                     // Each unsolved reachable day takes over the selection, so after the loop the
                     // last one in grid order is selected. If every day is solved, the last
                     // reachable day is.
-                    if (isUnsolved || (weekday == todayIndex && selectedDate == null))
+                    if (isUnsolved || (cellIndex == todayIndex && selectedDate == null))
                     {
                         if (selectedDate != null)
                         {

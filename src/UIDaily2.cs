@@ -7,38 +7,34 @@ public class UIDaily2 : UIDialog
 {
 	private void Awake()
 	{
-		using (List<UIToggle>.Enumerator enumerator = this.uiTabToggle.GetEnumerator())
+		foreach (UIToggle toggle in this.uiTabToggle)
 		{
-			while (enumerator.MoveNext())
-			{
-				EventDelegate.Add(enumerator.Current.onChange, new EventDelegate.Callback(this.OnToggleChange));
-			}
+			EventDelegate.Add(toggle.onChange, this.OnToggleChange);
 		}
 		// Item rows are created once here; refresh methods only overwrite them, so they must run
 		// after Awake.
 		this.todayItemList = new List<UIDaily2Item>();
 		for (int i = 0; i < this.todayList.Count; i++)
 		{
-			UIDaily2Item uidaily2Item = UIDaily2Item.Create(this.todayList[i].transform);
-			this.todayItemList.Add(uidaily2Item);
-			uidaily2Item.SetEmpty();
-			uidaily2Item.SetNum(i + 1);
+			UIDaily2Item item = UIDaily2Item.Create(this.todayList[i].transform);
+			this.todayItemList.Add(item);
+			item.SetEmpty();
+			item.SetNum(i + 1);
 		}
 		this.day7ItemList = new List<UIDaily2Item>();
 		for (int j = 0; j < this.day7List.Count; j++)
 		{
-			UIDaily2Item uidaily2Item2 = UIDaily2Item.Create(this.day7List[j].transform);
-			this.day7ItemList.Add(uidaily2Item2);
-			uidaily2Item2.SetEmpty();
-			uidaily2Item2.SetNum(j + 1);
+			UIDaily2Item item = UIDaily2Item.Create(this.day7List[j].transform);
+			this.day7ItemList.Add(item);
+			item.SetEmpty();
+			item.SetNum(j + 1);
 		}
 		this.uiCrown01.value = false;
 		this.uiCrown03.value = false;
 		this.uiCrown07.value = false;
-		EventDelegate.Add(this.uiConfirmBtn.onClick, new EventDelegate.Callback(this.OnConfirmBtn));
-		EventDelegate.Add(this.uiNewGameBtn.onClick, new EventDelegate.Callback(this.OnNewGameBtn));
-		UIEventListener uieventListener = UIEventListener.Get(this.uiTipBGGo);
-		uieventListener.onPress += new UIEventListener.BoolDelegate(this.OnTipBGPress);
+		EventDelegate.Add(this.uiConfirmBtn.onClick, this.OnConfirmBtn);
+		EventDelegate.Add(this.uiNewGameBtn.onClick, this.OnNewGameBtn);
+		UIEventListener.Get(this.uiTipBGGo).onPress += this.OnTipBGPress;
 	}
 
 	private void Start()
@@ -70,29 +66,29 @@ public class UIDaily2 : UIDialog
 		List<ScoreData> todayTopScore = Singleton<ScoreStats>.Instance.GetTodayTopScore();
 		if (todayTopScore.Count > 0)
 		{
-			int num = -1;
-			int num2 = -1;
-			int num3 = -1;
+			int bestScore = -1;
+			int bestTime = -1;
+			int bestMoves = -1;
 			foreach (ScoreData scoreData in todayTopScore)
 			{
 				// The -1 sentinel means "not set yet". Score keeps the highest, while time and
 				// moves keep the lowest, so the three may come from different games.
-				if (num == -1 || scoreData.score > num)
+				if (bestScore == -1 || scoreData.score > bestScore)
 				{
-					num = scoreData.score;
+					bestScore = scoreData.score;
 				}
-				if (num2 == -1 || scoreData.time < num2)
+				if (bestTime == -1 || scoreData.time < bestTime)
 				{
-					num2 = scoreData.time;
+					bestTime = scoreData.time;
 				}
-				if (num3 == -1 || scoreData.moves < num3)
+				if (bestMoves == -1 || scoreData.moves < bestMoves)
 				{
-					num3 = scoreData.moves;
+					bestMoves = scoreData.moves;
 				}
 			}
-			this.uiTodayTipScore.text = num.ToString();
-			this.uiTodayTipTime.text = Utils.FormatTime(num2);
-			this.uiTodayTipMoves.text = num3.ToString();
+			this.uiTodayTipScore.text = bestScore.ToString();
+			this.uiTodayTipTime.text = Utils.FormatTime(bestTime);
+			this.uiTodayTipMoves.text = bestMoves.ToString();
 		}
 	}
 
@@ -109,12 +105,12 @@ public class UIDaily2 : UIDialog
 			{
 				break;
 			}
-			UIDaily2Item uidaily2Item = this.todayItemList[i];
-			Debug.Log("UIDaily2Item item == null ? " + (uidaily2Item == null));
+			UIDaily2Item item = this.todayItemList[i];
+			Debug.Log("UIDaily2Item item == null ? " + (item == null));
 			// Only the first entry is marked best, so the list is expected to be sorted best
 			// first.
 			bool best = i == 0;
-			uidaily2Item.SetData(todayTopScore[i].date, todayTopScore[i].score, best);
+			item.SetData(todayTopScore[i].date, todayTopScore[i].score, best);
 		}
 	}
 
@@ -130,10 +126,10 @@ public class UIDaily2 : UIDialog
 			{
 				break;
 			}
-			UIDaily2Item uidaily2Item = this.day7ItemList[i];
-			Debug.Log("UIDaily2Item item == null ? " + (uidaily2Item == null));
+			UIDaily2Item item = this.day7ItemList[i];
+			Debug.Log("UIDaily2Item item == null ? " + (item == null));
 			bool best = i == 0;
-			uidaily2Item.SetData(day7TopList[i].date, day7TopList[i].score, best);
+			item.SetData(day7TopList[i].date, day7TopList[i].score, best);
 		}
 	}
 
@@ -141,25 +137,22 @@ public class UIDaily2 : UIDialog
 	{
 		// Clears all markers and crowns before reapplying them, since this runs again on every
 		// OnShow.
-		foreach (UIToggle uitoggle in this.uiDay7Toggle)
+		foreach (UIToggle toggle in this.uiDay7Toggle)
 		{
-			uitoggle.value = false;
-			uitoggle.gameObject.SetActive(true);
+			toggle.value = false;
+			toggle.gameObject.SetActive(true);
 		}
 		this.uiCrown01.value = false;
 		this.uiCrown03.value = false;
 		this.uiCrown07.value = false;
-		using (List<GameObject>.Enumerator enumerator2 = this.uiDay7Record.GetEnumerator())
+		foreach (GameObject record in this.uiDay7Record)
 		{
-			while (enumerator2.MoveNext())
-			{
-				enumerator2.Current.SetActive(false);
-			}
+			record.SetActive(false);
 		}
 		List<ScoreData> status = Singleton<ScoreStats>.Instance.Get7DaysStatus();
-		int num = -1;
-		int num2 = 0;
-		int num3 = 0;
+		int bestIndex = -1;
+		int bestScore = 0;
+		int playedDays = 0;
 		for (int i = 0; i < status.Count; i++)
 		{
 			if (i >= this.day7List.Count)
@@ -183,22 +176,22 @@ public class UIDaily2 : UIDialog
 			if (scoreData.score > 0)
 			{
 				// Strict greater-than keeps the earliest day on ties for the record marker.
-				if (scoreData.score > num2)
+				if (scoreData.score > bestScore)
 				{
-					num = i;
-					num2 = scoreData.score;
+					bestIndex = i;
+					bestScore = scoreData.score;
 				}
-				num3++;
+				playedDays++;
 			}
 		}
-		if (num != -1)
+		if (bestIndex != -1)
 		{
 			// The best day swaps its toggle for the record object until the next refresh.
-			this.uiDay7Toggle[num].gameObject.SetActive(false);
-			this.uiDay7Record[num].SetActive(true);
+			this.uiDay7Toggle[bestIndex].gameObject.SetActive(false);
+			this.uiDay7Record[bestIndex].SetActive(true);
 		}
 		// Fraction of seven days played, e.g. 3 played days gives 3/7 ≈ 0.43.
-		this.uiDay7Bar.value = (float)num3 / 7f;
+		this.uiDay7Bar.value = playedDays / 7f;
 	}
 
 	private void OnToggleChange()

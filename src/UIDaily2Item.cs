@@ -9,11 +9,11 @@ public class UIDaily2Item : MonoBehaviour
 	/// </summary>
 	public static UIDaily2Item Create(Transform parent)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI_Daily2Item")) as GameObject;
-		gameObject.transform.parent = parent;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = Vector3.zero;
-		return gameObject.GetComponent<UIDaily2Item>();
+		GameObject go = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI_Daily2Item")) as GameObject;
+		go.transform.parent = parent;
+		go.transform.localScale = Vector3.one;
+		go.transform.localPosition = Vector3.zero;
+		return go.GetComponent<UIDaily2Item>();
 	}
 
 	public void SetNum(int index)

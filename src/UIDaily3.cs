@@ -43,9 +43,9 @@ public class UIDaily3 : UIDialog
         // Items are numbered from 1, so the label for slot i reads i + 1.
         for (int i = 0; i < uiDailyItemGoList.Count; i++)
         {
-            UIDaily3Item tempriItem = UIDaily3Item.Create(uiDailyItemGoList[i], i + 1);
-            tempriItem.SetState(false);
-            dailyItemList.Add(tempriItem);
+            UIDaily3Item dailyItem = UIDaily3Item.Create(uiDailyItemGoList[i], i + 1);
+            dailyItem.SetState(false);
+            dailyItemList.Add(dailyItem);
         }
         dailyHistoryItemList = new List<UIDaily3HistoryItem>();
         for (int i = 0; i < uiDailyHistoryItemGoList.Count; i++)

@@ -28,8 +28,7 @@ public class UIDate : MonoBehaviour
         go.transform.parent = parent;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = position;
-        var uiDate = go.GetComponent<UIDate>();
-        return uiDate;
+        return go.GetComponent<UIDate>();
     }
 
     public override string ToString()

@@ -67,7 +67,7 @@ public class UIGameWin : MonoBehaviour
                 // unlock
                 if (state)
                 {
-                    Messenger.Broadcast("ShowFinishInviteMessage");
+                    Messenger.Broadcast(MessageDefine.ShowFinishInviteMessage);
                     uiTipInviteGo.SetActive(Singleton<DataInvite>.Instance.NeedShowInviteLock());
                 }
             });
@@ -180,7 +180,7 @@ public class UIGameWin : MonoBehaviour
 
     public void SetData()
     {
-        Singleton<AlarmReceiver>.Instance.CleanNotification(999);
+        Singleton<AlarmReceiver>.Instance.CleanNotification(GameControl.UnfinishedNotificationId);
         GameControl.gameControl.SetEmptyHistory();
 
         var gameType = GameControl.gameControl.gameType;
@@ -233,9 +233,9 @@ public class UIGameWin : MonoBehaviour
         int lastStatus = -1;
         int currentStatus = -1;
 
-        List<ScoreData> last7torDays = Singleton<ScoreStats>.Instance.Get7DaysTopScore();
+        List<ScoreData> lastDay7List = Singleton<ScoreStats>.Instance.Get7DaysTopScore();
 
-        foreach (ScoreData sd in last7torDays)
+        foreach (ScoreData sd in lastDay7List)
         {
             if (sd.score > 0)
             {
@@ -260,9 +260,9 @@ public class UIGameWin : MonoBehaviour
         uiTodayBest.text = tod[0].score.ToString();
         uiRecord.text = ts.bestScore.ToString();
 
-        List<ScoreData> last7torDays2 = Singleton<ScoreStats>.Instance.Get7DaysTopScore();
+        List<ScoreData> currentDay7List = Singleton<ScoreStats>.Instance.Get7DaysTopScore();
 
-        foreach (ScoreData sd in last7torDays2)
+        foreach (ScoreData sd in currentDay7List)
         {
             if (sd.score > 0)
             {
@@ -287,14 +287,14 @@ public class UIGameWin : MonoBehaviour
             {
                 confirmCallback = delegate
                 {
-                    Messenger.Broadcast("ShowDailyWinMedalAniMessage", completedDays);
+                    Messenger.Broadcast(MessageDefine.ShowDailyWinMedalAniMessage, completedDays);
                 };
             }
             else
             {
                 confirmCallback = delegate
                 {
-                    Messenger.Broadcast("ShowDailyWinCrownAniMessage", gameDate, isTopScore);
+                    Messenger.Broadcast(MessageDefine.ShowDailyWinCrownAniMessage, gameDate, isTopScore);
                 };
             }
         }
@@ -307,7 +307,7 @@ public class UIGameWin : MonoBehaviour
 
             confirmCallback = delegate
             {
-                Messenger.Broadcast("Show7DayWinCrownAniMessage", currentStatus);
+                Messenger.Broadcast(MessageDefine.Show7DayWinCrownAniMessage, currentStatus);
             };
         }
 
