@@ -33,7 +33,7 @@ public class UIAdIconNewGame: MonoBehaviour
     IEnumerator DelayRefresh()
     {
         yield return new WaitForSeconds(1f);
-        Messenger.Broadcast("SelfAdIconRefresh");
+        Messenger.Broadcast(MessageDefine.SelfAdIconRefresh);
     }
 
     public void SetData(SelfAdIconData data)

@@ -68,8 +68,8 @@ public class UIAutoComplete : MonoBehaviour {
 
 		int orientation = Orientation.ScreentOrientationToMyOrientation (Screen.orientation);
 
-		// Orientation 1 anchors the widget 500 above the bottom, any other value 650.
-		if (orientation == 1) {
+		// Landscape anchors the widget 500 above the bottom, portrait 650.
+		if (orientation == Orientation.landscape) {
 			uiWidget.bottomAnchor.absolute = 500;
 		} else {
 			uiWidget.bottomAnchor.absolute = 650;

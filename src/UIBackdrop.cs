@@ -29,11 +29,11 @@ public class UIBackdrop : UIDialog
         OnClose();
     }
 
-    bool IsShowNew(string textName)
+    bool IsShowNew(string textureName)
     {
         // The badge only appears on invite-list backdrops, and only while newInviteCardbackNotice
         // is 1.
-        if (Singleton<DataBackdrop>.Instance.IsInInviteLockList(textName))
+        if (Singleton<DataBackdrop>.Instance.IsInInviteLockList(textureName))
         {
             return Singleton<GameSetting>.Instance.newInviteCardbackNotice == 1;
         }
@@ -91,9 +91,8 @@ public class UIBackdrop : UIDialog
 
             foreach (string fullPathName in Singleton<DataBackdrop>.Instance.dataPathBackdrop)
             {
-                string url = fullPathName;
                 // WWW needs a URL, so the stored local path is prefixed with the file scheme.
-                url = "file:///" + url;
+                string url = "file:///" + fullPathName;
                 Debug.Log("WWW www = new WWW (fullPathName); = " + url);
                 WWW www = new WWW(url);
                 while (!www.isDone)

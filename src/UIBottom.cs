@@ -60,13 +60,13 @@ public class UIBottom : UIBase
     {
         menuShowing = true;
 
-        Messenger.AddListener("ShowFinishRateMessage", OnShowFinishRateMessage);
-        Messenger.AddListener("ShowFinishInviteMessage", OnShowFinishInviteMessage);
+        Messenger.AddListener(MessageDefine.ShowFinishRateMessage, OnShowFinishRateMessage);
+        Messenger.AddListener(MessageDefine.ShowFinishInviteMessage, OnShowFinishInviteMessage);
 
-        Messenger.AddListener<DateTime, bool>("ShowDailyWinCrownAniMessage", ShowUIDailyWinCrownAni);
-        Messenger.AddListener<int>("Show7DayWinCrownAniMessage", Show7DayWinCrownAni);
+        Messenger.AddListener<DateTime, bool>(MessageDefine.ShowDailyWinCrownAniMessage, ShowUIDailyWinCrownAni);
+        Messenger.AddListener<int>(MessageDefine.Show7DayWinCrownAniMessage, Show7DayWinCrownAni);
 
-        Messenger.AddListener<int>("ShowDailyWinMedalAniMessage", ShowUIDailyWinMedalAni);
+        Messenger.AddListener<int>(MessageDefine.ShowDailyWinMedalAniMessage, ShowUIDailyWinMedalAni);
 
         EventDelegate.Add(uiOptionBtn.onClick, OnOptionBtnClick);
         EventDelegate.Add(uiRankBtn.onClick, OnRankBtnClick);
@@ -84,7 +84,7 @@ public class UIBottom : UIBase
         EventDelegate.Add(uiGameTipBox.uiStatsBtn.onClick, OnStatisticsClick);
         EventDelegate.Add(uiGameTipBox.uiDaily7Btn.onClick, On7DayClick);
 
-        Messenger.AddListener("SelfAdIconRefresh", OnRefreshSelfAdIcon);
+        Messenger.AddListener(MessageDefine.SelfAdIconRefresh, OnRefreshSelfAdIcon);
     }
 
     void Start ()
@@ -137,7 +137,7 @@ public class UIBottom : UIBase
             uiHintBtn.transform.localPosition = leftContainer[1];
             uiUndoBtn.transform.localPosition = leftContainer[0];
 
-            if (Orientation.CurrentOrientation() == (int)Orientation.portrait)
+            if (Orientation.CurrentOrientation() == Orientation.portrait)
                 uiDevAdGo.transform.localPosition = rightContainer[2];
         }
         else
@@ -148,7 +148,7 @@ public class UIBottom : UIBase
             uiHintBtn.transform.localPosition = rightContainer[1];
             uiUndoBtn.transform.localPosition = rightContainer[0];
 
-            if (Orientation.CurrentOrientation() == (int)Orientation.portrait)
+            if (Orientation.CurrentOrientation() == Orientation.portrait)
                 uiDevAdGo.transform.localPosition = leftContainer[2];
         }
     }
@@ -436,7 +436,7 @@ public class UIBottom : UIBase
     public void ShowSelfAdDialog (SelfAdIconData iconData)
     {
         SelfAdUnit unit = null;
-        if (Orientation.CurrentOrientation() == (int)Orientation.portrait)
+        if (Orientation.CurrentOrientation() == Orientation.portrait)
             unit = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, false);
         else
             unit = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, true);

@@ -52,7 +52,7 @@ public class UICardBack : UIDialog {
 		int nextIndex = sortedCardBack.Count;
 		for (int j = 0; j < itemList.Count; ++j) {
 			UICardBackItem item = itemList [j];
-			int index = sortedCardBack.FindIndex(obj => obj == item.textureName);
+			int index = sortedCardBack.FindIndex(sortedName => sortedName == item.textureName);
 			if (index == -1) {
 				index = nextIndex;
 				nextIndex++;
@@ -70,33 +70,33 @@ public class UICardBack : UIDialog {
 		uiScrollView.ResetPosition ();
 	}
 
-	bool IsInInviteLockList(string textName)
+	bool IsInInviteLockList(string textureName)
 	{
 		foreach (string unlockName in inviteCardBack) {
-			if (unlockName == textName) {
+			if (unlockName == textureName) {
                 return true;
             }
         }
         return false;
     }
 
-	bool IsInLockList(string textName)
+	bool IsInLockList(string textureName)
 	{
 		foreach (string unlockName in lockCardBack) {
-			if (unlockName == textName) {
+			if (unlockName == textureName) {
 				return true;
 			}
 		}
 		return false;
 	}
 
-	bool IsShowNew(string textName)
+	bool IsShowNew(string textureName)
 	{
 		// The lock list is checked before the invite list, so a name in both uses
 		// newCardbackNotice.
-		if (IsInLockList (textName)) {
+		if (IsInLockList (textureName)) {
 			return Singleton<GameSetting>.Instance.newCardbackNotice == 1;
-		} else if (IsInInviteLockList (textName)) {
+		} else if (IsInInviteLockList (textureName)) {
 			return Singleton<GameSetting>.Instance.newInviteCardbackNotice == 1;
 		} else {
 			return false;
@@ -110,7 +110,7 @@ public class UICardBack : UIDialog {
 
 	protected override void OnShow()
 	{
-		bool rate = !(Singleton<GameSetting>.Instance.rateNotice == 0);
+		bool rate = Singleton<GameSetting>.Instance.rateNotice != 0;
 		bool invite = Singleton<DataInvite>.Instance.NeedShowInviteLock ();
 
 		// As the backdrop picker: a listed design stays locked while its unlock is owed, and locked

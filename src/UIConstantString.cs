@@ -16,11 +16,11 @@ public class UIConstantString
 		if (COUNTRY_LANGUAGE.Count == 0)
 		{
 			string[] knownLanguages = Localization.knownLanguages;
-			string[] array;
-			Localization.dictionary.TryGetValue("language", out array);
+			string[] languageNames;
+			Localization.dictionary.TryGetValue("language", out languageNames);
 			for (int i = 0; i < knownLanguages.Length; i++)
 			{
-				COUNTRY_LANGUAGE.Add(knownLanguages[i], array[i]);
+				COUNTRY_LANGUAGE.Add(knownLanguages[i], languageNames[i]);
 			}
 		}
 		return COUNTRY_LANGUAGE[country];

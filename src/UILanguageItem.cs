@@ -9,8 +9,8 @@ public class UILanguageItem : MonoBehaviour
     public static UILanguageItem Create(Transform parent, string country, int orientation)
     {
         var resourcePath = "Prefabs/UI_LanguageItem";
-        // 1 selects the horizontal prefab; any other value uses the default one.
-        if (orientation == 1)
+        // Landscape selects the horizontal prefab; any other value uses the default one.
+        if (orientation == Orientation.landscape)
         {
             resourcePath = "Prefabs/UI_LanguageItem_Horizontal";
         }

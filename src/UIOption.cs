@@ -81,8 +81,8 @@ public class UIOption : UIDialog
 		EventDelegate.Add(uiOrientation[1].onChange, OnOrientationLandscape);
 		EventDelegate.Add(uiOrientation[2].onChange, OnOrientationAuto);
 
-		Messenger.AddListener("ShowFinishRateMessage", OnShowFinishRateMessage);
-		Messenger.AddListener("ShowFinishInviteMessage", OnShowFinishInviteMessage);
+		Messenger.AddListener(MessageDefine.ShowFinishRateMessage, OnShowFinishRateMessage);
+		Messenger.AddListener(MessageDefine.ShowFinishInviteMessage, OnShowFinishInviteMessage);
 	}
 
 	void Start () {
@@ -97,7 +97,7 @@ public class UIOption : UIDialog
 		uiHint.value = Singleton<GameSetting>.Instance.hint == 1;
 		uiSound.value = Singleton<GameSetting>.Instance.sound == 1;
 		uiDraw3.value = Singleton<GameSetting>.Instance.cardMode == 3;
-		uiLeftHand.value = Singleton<GameSetting>.Instance.leftHanded == 1;
+		uiLeftHand.value = Singleton<GameSetting>.Instance.leftHanded == (int)eLEFTED.Left;
 
 		SetCardBack();
 		SetCardFront();
@@ -265,7 +265,7 @@ public class UIOption : UIDialog
 		if (Singleton<DataInvite>.Instance.NeedShowInviteLock()) {
 			GameControl.gameControl.ShowInviteAdBox((state) => {
 				if (state) {
-					Messenger.Broadcast("ShowFinishInviteMessage");
+					Messenger.Broadcast(MessageDefine.ShowFinishInviteMessage);
 				}
 			});
 		} else {
@@ -314,10 +314,9 @@ public class UIOption : UIDialog
 	IEnumerator SetBackdropInDataPath (string fullPathName)
 	{
 		Debug.Log ("ChangeBackdropInDataPath fullPathName = " + fullPathName);
-		string url = fullPathName;
 		// fullPathName must be an absolute path, since only the scheme is prepended. On error the
 		// previous texture is kept.
-		url = "file:///" + url;
+		string url = "file:///" + fullPathName;
 		WWW www = new WWW(url);
 		while (!www.isDone) {
 			yield return www;  //等待下载结束
@@ -359,10 +358,10 @@ public class UIOption : UIDialog
 	void OnDraw3Change()
 	{
 		// cardMode is always either 3 or 1.
-		int draw3 = uiDraw3.value ? 3 : 1;
-		Singleton<GameSetting>.Instance.cardMode = draw3;
+		int cardMode = uiDraw3.value ? 3 : 1;
+		Singleton<GameSetting>.Instance.cardMode = cardMode;
 		Singleton<GameSetting>.Instance.Save();
-        Singleton<AdSdk>.Instance.UmengOnEvent("option_draw3", draw3.ToString());
+        Singleton<AdSdk>.Instance.UmengOnEvent("option_draw3", cardMode.ToString());
     }
     /// <summary>
     /// 提示开关变化回调
@@ -379,7 +378,7 @@ public class UIOption : UIDialog
     /// </summary>
     void OnLeftHandChange()
 	{
-		int leftHand = uiLeftHand.value ? 1 : 0;
+		int leftHand = uiLeftHand.value ? (int)eLEFTED.Left : (int)eLEFTED.Right;
 		Singleton<GameSetting>.Instance.leftHanded = leftHand;
 		Singleton<GameSetting>.Instance.Save();
 		UIControl.uiControl.ChangeHandedLayout ();
@@ -393,21 +392,21 @@ public class UIOption : UIDialog
 	void OnOrientationPortrait()
 	{
 		if (uiOrientation [0].value) {
-			OnOrientationChange (0);
+			OnOrientationChange (Orientation.portrait);
 		}
 	}
 
 	void OnOrientationLandscape()
 	{
 		if (uiOrientation [1].value) {
-			OnOrientationChange (1);
+			OnOrientationChange (Orientation.landscape);
 		}
 	}
 
 	void OnOrientationAuto()
 	{
 		if (uiOrientation [2].value) {
-			OnOrientationChange (2);
+			OnOrientationChange (Orientation.auto);
 		}
 	}
 
