@@ -183,10 +183,10 @@ public class AdSdk : Singleton<AdSdk>
     IEnumerator DoInitAds()
     {
         bool gdprConsent = Singleton<DataGDPRConfirm>.Instance.GetGDPRAgreeState();
-        foreach (string ad in adConfg.providers)
+        foreach (string provider in adConfg.providers)
         {
-            Debug.Log("AdSdk InitAds ad = " + ad);
-            switch (ad)
+            Debug.Log("AdSdk InitAds ad = " + provider);
+            switch (provider)
             {
                 case "own":
                     // Any "own" entry enables the in-house quit dialog in ShowQuit.
@@ -461,8 +461,7 @@ public class AdSdk : Singleton<AdSdk>
             return;
         }
 
-        SelfAdUnit adToPlay = null;
-        adToPlay = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, true);
+        SelfAdUnit adToPlay = Singleton<SelfAd>.Instance.GetAvaiableAd(iconData, true);
 
         if (adToPlay != null)
         {
@@ -472,8 +471,8 @@ public class AdSdk : Singleton<AdSdk>
                 // SelfAdWrapper.
                 if (ad.ToString() == "own2")
                 {
-                    SelfAdWrapper selfAd = (SelfAdWrapper)ad;
-                    selfAd.ShowInterstitial(adToPlay);
+                    SelfAdWrapper selfAdWrapper = (SelfAdWrapper)ad;
+                    selfAdWrapper.ShowInterstitial(adToPlay);
                     break;
                 }
             }
@@ -482,14 +481,12 @@ public class AdSdk : Singleton<AdSdk>
 
     protected bool IsShowingQuitDialog()
     {
-        bool show = uiQuitDialog != null && uiQuitDialog.IsShowing();
-        return show;
+        return uiQuitDialog != null && uiQuitDialog.IsShowing();
     }
 
     protected bool IsShowingMoreDialog()
     {
-        bool show = uiMoreDialogShow;
-        return show;
+        return uiMoreDialogShow;
     }
 
     public void SetUIMoreState(bool isshow)
@@ -900,8 +897,7 @@ public class AdSdk : Singleton<AdSdk>
                     if(opt.Key == "timespan")
                     {
                         ints.Clear();
-                        string value = opt.Value;
-                        string[] ss = value.Split(',');
+                        string[] ss = opt.Value.Split(',');
                         for (int i = 0; i < ss.Length; i++)
                         {
                             ints.Add(int.Parse(ss[i]));
@@ -944,8 +940,7 @@ public class AdSdk : Singleton<AdSdk>
             {
                 if (opt.Key == "force_redirect")
                 {
-                    int f = SolviVex.Utils.ParserInt(opt.Value, 0);
-                    force = (f == 1);
+                    force = (SolviVex.Utils.ParserInt(opt.Value, 0) == 1);
                     break;
                 }
             }

@@ -30,8 +30,8 @@ public class AdVungle : AdBase {
       }
     };
     Vungle.adPlayableEvent += (string placementID, bool adPlayable) => {
-      var dt2 = DateTime.Now;
-      var dd = dt2 - dt;
+      var now = DateTime.Now;
+      var dd = now - dt;
       // Any placement other than the interstitial is logged as the video, including unknown IDs.
       if(placementID == this.idInterstitail) {
         this.DebugLog("request interstitial sec: " + dd.TotalSeconds);

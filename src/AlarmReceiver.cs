@@ -55,7 +55,7 @@ public class AlarmReceiver : Singleton<AlarmReceiver> {
 
 	public void NotificationMessage(string title, string message, double sec) {
 		// Id 999: the unfinished-game reminder that UIGameWin cleans once the game is won.
-		NotificationUtil.Instance.NotificationMessage (999, message, title, message, (float)sec);
+		NotificationUtil.Instance.NotificationMessage (GameControl.UnfinishedNotificationId, message, title, message, (float)sec);
 	}
 
 }

@@ -61,11 +61,9 @@ public class DataBackdrop : Singleton<DataBackdrop>
 	/// </summary>
 	public int IndexOfSortedList(string textureName)
 	{
-		int index = sortedBackdrop.FindIndex((string obj)=>{
-			 return obj == textureName;
+		return sortedBackdrop.FindIndex((string backdrop)=>{
+			 return backdrop == textureName;
 		});
-
-		return index;
 	}
 
 	public bool IsInInviteLockList(string textureName)
@@ -83,8 +81,7 @@ public class DataBackdrop : Singleton<DataBackdrop>
 
 	public string GetBGDataPath()
 	{
-		string path = Application.persistentDataPath + "/BG";
-		return path;
+		return Application.persistentDataPath + "/BG";
 	}
 
 	public void CreateBGDataPath()

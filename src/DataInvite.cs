@@ -9,7 +9,7 @@ public class DataInvite : Singleton<DataInvite> {
 	/// owed.
 	/// </summary>
 	public bool NeedShowInviteLock() {
-		return !(Singleton<GameSetting>.Instance.inviteNotice == INVITE_NOTICE_OFF);
+		return Singleton<GameSetting>.Instance.inviteNotice != INVITE_NOTICE_OFF;
 	}
 
 	public void DidInvite() {

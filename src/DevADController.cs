@@ -16,8 +16,7 @@ public class DevAdController : Singleton<DevAdController> {
 	public string GetIconName() {
 		// The +1 makes ids one-based; D2 zero-pads them, so id 7 becomes Tip-Button-07.
 		int randId = SolviVex.Utils.GetRandomInt(iconCount)+1;
-		string iconSprite = string.Format("Tip-Button-{0:D2}", randId);
-		return iconSprite;
+		return string.Format("Tip-Button-{0:D2}", randId);
 	}
 
 	public void DevAdClick() {

@@ -29,8 +29,7 @@ public class GameSaveData : Singleton<GameSaveData>
         var data = PlayerPrefs.GetString(name);
         if (string.IsNullOrEmpty(data)) return default(T);
 
-        var retObj = JsonConvert.DeserializeObject<T>(data);
-        return retObj;
+        return JsonConvert.DeserializeObject<T>(data);
     }
 
     public void Save<T>(string name, T data)

@@ -30,7 +30,7 @@ public class GameSetting : Singleton<GameSetting> {
 
     public int inviteNotice;
 
-    public int orientation {get; private set;} //1 : landscape, 2: portrait (default)
+    public int orientation {get; private set;} //0: portrait, 1: landscape, 2: auto (default)
 
     private void Awake() 
 	{
@@ -87,7 +87,7 @@ public class GameSetting : Singleton<GameSetting> {
         language = PlayerPrefs.GetString("language", string.Empty);
         inviteNotice = PlayerPrefs.GetInt("inviteNotice", DataInvite.INVITE_NOTICE_1);
         newInviteCardbackNotice = PlayerPrefs.GetInt("newInviteCardbackNotice", 1);
-        orientation = PlayerPrefs.GetInt("orientation", 2);
+        orientation = PlayerPrefs.GetInt("orientation", Orientation.auto);
 	}
 
 	// Set the new cardback

@@ -11,7 +11,7 @@ public class LoginScene : MonoBehaviour
     void Awake()
     {
         // Subscribed in Awake so ad events raised while Start is still loading are reported too.
-        Messenger.AddListener<AdBase, AdBase.AdEvent>("MESSAGE_ADSDK_EVENT", OnAdSdkEventFire);
+        Messenger.AddListener<AdBase, AdBase.AdEvent>(AdSdk.MESSAGE_ADSDK_EVENT, OnAdSdkEventFire);
     }
 
     IEnumerator Start()

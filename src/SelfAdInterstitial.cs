@@ -42,7 +42,7 @@ public class SelfAdInterstitial : UIDialog
     protected override void OnShow()
     {
         uiPicture.mainTexture = null;
-        StartCoroutine(SolviVex.Utils.SetTexture(uiPicture, unit.texutre));
+        StartCoroutine(SolviVex.Utils.SetTexture(uiPicture, unit.textureUrl));
     }
 
     void OnPictureClick(GameObject go)

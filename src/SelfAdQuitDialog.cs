@@ -32,7 +32,7 @@ public class SelfAdQuitDialog : UIDialog
     protected override void OnShow()
     {
         uiPicture.mainTexture = null;
-        StartCoroutine(SolviVex.Utils.SetTexture(uiPicture, unit.texutre));
+        StartCoroutine(SolviVex.Utils.SetTexture(uiPicture, unit.textureUrl));
     }
 
     void OnPictureClick(GameObject go)

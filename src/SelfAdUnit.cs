@@ -1,9 +1,9 @@
 /// <summary>
-/// One promotion ready to show: the picture's URL (texutre) and the store URL with its referrer.
+/// One promotion ready to show: the picture's URL (textureUrl) and the store URL with its referrer.
 /// </summary>
 public class SelfAdUnit
 {
     public string assetName;
     public string url;
-    public string texutre;
+    public string textureUrl;
 }

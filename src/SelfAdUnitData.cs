@@ -18,7 +18,7 @@ public class SelfAdUnitData
     public List<SelfAdUnitAsset> assetsPortrait = new List<SelfAdUnitAsset>();
     public List<SelfAdUnitAsset> assetsLandscape = new List<SelfAdUnitAsset>();
 
-    public SelfAdUnitData(string url, SelfAd.JsonSelfAdJsonApp appConf)
+    public SelfAdUnitData(string picUrl, SelfAd.JsonSelfAdJsonApp appConf)
     {
         this.url = appConf.url;
         this.priority = appConf.priority;
@@ -37,7 +37,7 @@ public class SelfAdUnitData
 
             var asset = new SelfAdUnitAsset();
             asset.assetName = picAssetName;
-            asset.assetUrl = url + picAssetName;
+            asset.assetUrl = picUrl + picAssetName;
             asset.priority = pic_priority;
             asset.FetchPicture();
             this.assetsPortrait.Add(asset);
@@ -72,10 +72,10 @@ public class SelfAdUnitData
             // picture is chosen in proportion to its weight. Weights 1 and 3 give totals 1 and 4:
             // roll 0 picks the first, rolls 1 to 3 pick the second. If every weight is 0, nothing
             // is picked.
-            int radom = UnityEngine.Random.Range(0, sumWeight);
+            int random = UnityEngine.Random.Range(0, sumWeight);
             foreach(var a in sumList)
             {
-                if(a.Key > radom)
+                if(a.Key > random)
                 {
                     asset = a.Value;
                 }
@@ -90,13 +90,12 @@ public class SelfAdUnitData
         {
             ad = new SelfAdUnit();
             ad.assetName = asset.assetName;
-            string utmString = string.Empty;
-            utmString = string.Format("utm_source={0}&utm_campaign={1}", Application.bundleIdentifier, asset.assetName + "," + fromAd);
+            string utmString = string.Format("utm_source={0}&utm_campaign={1}", Application.bundleIdentifier, asset.assetName + "," + fromAd);
             // Escaped so the '&', '=' and ',' inside do not split the outer query. Appending with
             // "&" expects url to already carry a query.
             string referrer = Uri.EscapeDataString(utmString);
             ad.url = url + "&referrer=" + referrer;
-            ad.texutre = asset.assetUrl;
+            ad.textureUrl = asset.assetUrl;
         }
 
         return ad;

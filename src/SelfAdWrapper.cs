@@ -128,8 +128,6 @@ public class SelfAdWrapper : AdBase
 
     public override bool IsInterstitalLoaded()
     {
-        bool isLoaded = selfAd.IsShowAd();
-
-        return isLoaded;
+        return selfAd.IsShowAd();
     }
 }
