@@ -77,20 +77,7 @@ public class Stats : Singleton<Stats>
 	{
 		// Seconds since the clock last started, plus time banked by earlier pauses. 125 s gives
 		// "02:05" and 3725 s gives "01:02:05".
-		int totalSeconds = Utils.GetUnixTime() - this.startTime;
-		totalSeconds += this.timeElapse;
-		int hours = totalSeconds / 3600;
-		int minutes = totalSeconds % 3600;
-		minutes = minutes / 60;
-		int seconds = totalSeconds % 60;
-		if (hours == 0)
-		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}", minutes, seconds);
-		}
-		else
-		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, seconds);
-		}
+		this.lastFormatTime = Utils.FormatTime(Utils.GetUnixTime() - this.startTime + this.timeElapse);
 	}
 
     /// <summary>
@@ -121,19 +108,7 @@ public class Stats : Singleton<Stats>
 		this.moves = statsData.moves;
 		this.score = statsData.score;
 		this.timeElapse = statsData.timeElapse;
-		int totalSeconds = this.timeElapse;
-		int hours = totalSeconds / 3600;
-		int minutes = totalSeconds % 3600;
-		minutes = minutes / 60;
-		int seconds = totalSeconds % 60;
-		if (hours == 0)
-		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}", minutes, seconds);
-		}
-		else
-		{
-			this.lastFormatTime = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, seconds);
-		}
+		this.lastFormatTime = Utils.FormatTime(this.timeElapse);
 	}
 
     /// <summary>
